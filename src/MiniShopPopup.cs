@@ -3,8 +3,8 @@
  * hiding it is Unknown. On the next frame it opens the coins tab, or shows an error when no store
  * data has loaded.
  */
-using SelnoRelClient;
-using SelnoRelClient.Store.Core;
+using FuzzNetClient;
+using FuzzNetClient.Store.Core;
 using FuzzyFullInspector;
 using Stores;
 

@@ -1,0 +1,5 @@
+// Stand-ins for namespaces the scripts import but use nothing from: I2 Localization, a state-machine library, the maker's inspector and store-screen libraries.
+namespace I2.Loc { }
+namespace FSM { }
+namespace FuzzyFullInspector { }
+namespace Stores { }
