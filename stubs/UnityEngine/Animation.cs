@@ -10,7 +10,7 @@ namespace UnityEngine
 		private List<AnimationState> m_States = new List<AnimationState>();
 		private Queue<AnimationState> m_Queue = new Queue<AnimationState>();
 		// A memberwise copy (Instantiate) still holds the original's states: it makes its own on first use.
-		private Animation m_StatesOwner;
+		private int m_StatesOwnerID;
 		private WrapMode m_WrapMode;
 
 		public AnimationClip clip { get; set; }
@@ -62,7 +62,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!ReferenceEquals(m_StatesOwner, this))
+				if (m_StatesOwnerID != GetInstanceID())
 				{
 					List<AnimationState> lStates = new List<AnimationState>();
 					foreach (AnimationState lState in m_States)
@@ -71,7 +71,7 @@ namespace UnityEngine
 					}
 					m_States = lStates;
 					m_Queue = new Queue<AnimationState>();
-					m_StatesOwner = this;
+					m_StatesOwnerID = GetInstanceID();
 				}
 				return m_States;
 			}
