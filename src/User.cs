@@ -1,0 +1,67 @@
+/*
+ * The player's saved data: settings by key (whole numbers, with flags stored as 0 or 1), the
+ * purchased item ids and the best score.
+ */
+using System.Collections.Generic;
+
+public class User : SingletonMonoBehaviour<User>
+{
+	private Dictionary<string, long> m_Settings = new Dictionary<string, long>();
+	private HashSet<string> m_Purchases = new HashSet<string>();
+
+	public int BestScore;
+
+	public bool GetSetting(string pKey, out long pValue)
+	{
+		return m_Settings.TryGetValue(pKey, out pValue);
+	}
+
+	public bool GetSetting(string pKey, out int pValue)
+	{
+		long lValue;
+		bool lFound = GetSetting(pKey, out lValue);
+		pValue = (int)lValue;
+		return lFound;
+	}
+
+	public bool GetSetting(string pKey, out bool pValue)
+	{
+		long lValue;
+		bool lFound = GetSetting(pKey, out lValue);
+		pValue = lValue != 0;
+		return lFound;
+	}
+
+	public void SetSetting(string pKey, long pValue)
+	{
+		m_Settings[pKey] = pValue;
+	}
+
+	public void SetSetting(string pKey, int pValue)
+	{
+		m_Settings[pKey] = pValue;
+	}
+
+	public void DeleteKey(string pKey)
+	{
+		m_Settings.Remove(pKey);
+	}
+
+	public int IncrementSettingCloud(string pKey, int pAmount)
+	{
+		int lValue;
+		GetSetting(pKey, out lValue);
+		SetSetting(pKey, lValue + pAmount);
+		return lValue + pAmount;
+	}
+
+	public void AddPurchase(string pItemId)
+	{
+		m_Purchases.Add(pItemId);
+	}
+
+	public bool CheckPurchase(string pItemId)
+	{
+		return m_Purchases.Contains(pItemId);
+	}
+}
