@@ -51,7 +51,7 @@ public class UITable : MonoBehaviour
 				lChildren.Add(transform.GetChild(i));
 			}
 		}
-		int lColumns = columns > 0 ? columns : Mathf.Max(lChildren.Count, 1);
+		int lColumns = columns > 0 ? columns : System.Math.Max(lChildren.Count, 1);
 		float[] lWidths = new float[lColumns];
 		float[] lHeights = new float[lChildren.Count / lColumns + 1];
 		for (int i = 0; i < lChildren.Count; i++)
