@@ -24,7 +24,15 @@ namespace UnityEngine
 		public float volume { get; set; }
 		public float time { get; set; }
 		public bool playOnAwake { get; set; }
-		public bool isPlaying { get; private set; }
+		private bool m_Playing;
+		private float m_OneShotTimeLeft;
+
+		// As in Unity, a one-shot sound counts as playing until it ends.
+		public bool isPlaying
+		{
+			get { return m_Playing || m_OneShotTimeLeft > 0f; }
+			private set { m_Playing = value; }
+		}
 
 		// Plays from `time`; a source already playing starts again.
 		public void Play()
@@ -33,7 +41,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			if (isPlaying)
+			if (m_Playing)
 			{
 				time = 0f;
 			}
@@ -53,12 +61,14 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip pClip)
 		{
+			m_OneShotTimeLeft = Mathf.Max(m_OneShotTimeLeft, pClip.length);
 		}
 
 		// Audio runs in real time, whatever the time scale.
 		internal override void EngineUpdate()
 		{
-			if (!isPlaying)
+			m_OneShotTimeLeft -= Time.unscaledDeltaTime;
+			if (!m_Playing)
 			{
 				return;
 			}
