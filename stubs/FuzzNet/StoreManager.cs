@@ -30,7 +30,8 @@ namespace FuzzNetClient.Store.Core
 		private string m_StoreDataFile;
 
 		/// <summary>
-		/// Set only by a test's own call: then purchases are paid. Otherwise billing answers unpaid.
+		/// Set only by a test's own call: then a purchase is paid, the user owns the item and the
+		/// success handler runs. Otherwise billing answers unpaid.
 		/// </summary>
 		public bool PurchasesPay { get; set; }
 
@@ -89,6 +90,7 @@ namespace FuzzNetClient.Store.Core
 		{
 			if ( PurchasesPay )
 			{
+				User.Instance.AddPurchase( pItem.ItemId );
 				pOnSuccess( pItem );
 			}
 			else if ( pOnFailure != null )
