@@ -18,7 +18,7 @@ namespace UnityEngine
 				MonoBehaviour lScript = this as MonoBehaviour;
 				if (lScript != null && lScript.m_Awoken && gameObject.activeInHierarchy)
 				{
-					lScript.Message(value ? "OnEnable" : "OnDisable");
+					lScript.RunMessage(value ? "OnEnable" : "OnDisable");
 				}
 			}
 		}

@@ -91,7 +91,7 @@ namespace UnityEngine
 					PlayerLoop.StopCoroutines(lScript, null);
 					if (lScript.enabled)
 					{
-						lScript.Message("OnDisable");
+						lScript.RunMessage("OnDisable");
 					}
 				}
 			}
@@ -233,7 +233,7 @@ namespace UnityEngine
 				MonoBehaviour lScript = lComponent as MonoBehaviour;
 				if (lScript != null && lScript)
 				{
-					lReceived |= lScript.Message(methodName, value);
+					lReceived |= lScript.RunMessage(methodName, value);
 				}
 			}
 			if (!lReceived)

@@ -18,11 +18,11 @@ namespace UnityEngine
 			if (!m_Awoken)
 			{
 				m_Awoken = true;
-				Message("Awake");
+				RunMessage("Awake");
 			}
 			if (enabled && this && gameObject.activeInHierarchy)
 			{
-				Message("OnEnable");
+				RunMessage("OnEnable");
 			}
 		}
 
@@ -49,7 +49,7 @@ namespace UnityEngine
 		}
 
 		// Calls the named message; false when the script has no such method.
-		internal bool Message(string pName, object pValue = null)
+		internal bool RunMessage(string pName, object pValue = null)
 		{
 			MethodInfo lMethod = FindMethod(GetType(), pName);
 			if (lMethod == null)

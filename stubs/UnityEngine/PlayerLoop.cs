@@ -39,7 +39,7 @@ namespace UnityEngine
 				if (!lScript.m_Started)
 				{
 					lScript.m_Started = true;
-					lScript.Message("Start");
+					lScript.RunMessage("Start");
 				}
 			}
 
@@ -140,7 +140,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour lScript in Running<MonoBehaviour>(false))
 			{
-				lScript.Message(pMessage);
+				lScript.RunMessage(pMessage);
 			}
 		}
 
@@ -212,7 +212,7 @@ namespace UnityEngine
 					MonoBehaviour lScript = lPart as MonoBehaviour;
 					if (lScript != null && lScript.m_Awoken)
 					{
-						lScript.Message("OnDestroy");
+						lScript.RunMessage("OnDestroy");
 					}
 				}
 				foreach (Component lPart in lObject.GetComponentsInChildren<Component>(true))
@@ -236,9 +236,9 @@ namespace UnityEngine
 			{
 				if (lOwnScript.enabled && lOwnScript.gameObject.activeInHierarchy)
 				{
-					lOwnScript.Message("OnDisable");
+					lOwnScript.RunMessage("OnDisable");
 				}
-				lOwnScript.Message("OnDestroy");
+				lOwnScript.RunMessage("OnDestroy");
 			}
 			if (lComponent != null)
 			{
