@@ -15,19 +15,20 @@ namespace FuzzNetClient.Store.Core
 	{
 		public string Name;
 		public string ItemId;
-		public string StoreNameId;
-		public string SpriteName;
 		public StorePackage[] Costs;
 		public StorePackage[] Rewards;
 
+		/// <summary>
+		/// The localisation key of the item's name.
+		/// </summary>
 		public string GetStoreNameId()
 		{
-			return StoreNameId;
+			return "Store_" + Name;
 		}
 
 		public string GetSpriteName()
 		{
-			return SpriteName;
+			return Name;
 		}
 	}
 
