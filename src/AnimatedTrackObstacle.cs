@@ -8,6 +8,7 @@
  */
 using UnityEngine;
 using UnityEngine.Serialization;
+using static ValidationUtility;
 
 public class AnimatedTrackObstacle : MonoBehaviour, ValidationUtility.IValidatable
 {

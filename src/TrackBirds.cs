@@ -4,6 +4,7 @@
  * player's target velocity. The birds stay in the flown state until the component is re-enabled.
  */
 using UnityEngine;
+using static ValidationUtility;
 
 public class TrackBirds : MonoBehaviour, ValidationUtility.IValidatable {
 

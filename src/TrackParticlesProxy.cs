@@ -28,7 +28,7 @@ public class TrackParticlesProxy : MonoBehaviour, ValidationUtility.IValidatable
 	[EnumFlags(typeof(eEvent)), SerializeField] private eEvent m_PlayEvents;
 
 #region Unity API
-	void Start () 
+	void Awake () 
 	{
 		m_Transform = this.transform;
 	}

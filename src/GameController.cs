@@ -1,0 +1,31 @@
+/*
+ * The game's controller. The track scripts wait for isTrackIntitialised, which becomes true once
+ * PrepareTrackForEndless has prepared the track.
+ */
+using System;
+using System.Collections;
+
+public partial class GameController : SingletonMonoBehaviour<GameController>
+{
+	public bool tutorialComplete;
+
+	public bool isTrackIntitialised { get; private set; }
+
+	/// <summary>
+	/// Stepped as a coroutine: the track is prepared over a frame, then reported done.
+	/// </summary>
+	public IEnumerator PrepareTrackForEndless(Action<float> pOnProgress, Action pOnComplete)
+	{
+		isTrackIntitialised = false;
+		yield return null;
+		isTrackIntitialised = true;
+		if (pOnProgress != null)
+		{
+			pOnProgress(1.0f);
+		}
+		if (pOnComplete != null)
+		{
+			pOnComplete();
+		}
+	}
+}

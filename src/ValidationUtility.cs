@@ -1,0 +1,24 @@
+/*
+ * Setup checks for track objects: a component implements IValidatable and its RunValidation throws
+ * a ValidationException, naming the offending GameObject, when its inspector setup is invalid.
+ */
+using System;
+using UnityEngine;
+
+public static class ValidationUtility
+{
+	public interface IValidatable
+	{
+		void RunValidation();
+	}
+
+	public class ValidationException : Exception
+	{
+		public GameObject m_Context;
+
+		public ValidationException(string pMessage, GameObject pContext) : base(pMessage)
+		{
+			m_Context = pContext;
+		}
+	}
+}
