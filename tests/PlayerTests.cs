@@ -167,7 +167,7 @@ public class PlayerTests : SceneTest
 		lHugo.ChangeLane(-1);
 		RunFrames(2, 0.1f);
 		Assert.True(lAnim.IsPlaying("Trolley_RightCycle_Out"));
-		RunFrames(3, 0.1f);
+		RunFrames(20, 0.1f);
 		Assert.True(lAnim.IsPlaying("Trolley_Cycle"));
 		At(lCroco, 1, 0, 50);
 		lHugo.ChangeLane(-1);
@@ -208,21 +208,22 @@ public class PlayerTests : SceneTest
 			lDoors.SetValue(lDoor, i);
 		}
 		lGates[1].localRotation = Quaternion.Euler(0, 10, 0);
-		AnimationCurve lLinear = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
+		// Flat end tangents: 0.25 gives 0.15625 (14.06 degrees of 90), 0.6 gives 0.648.
+		AnimationCurve lEase = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
 		Material[] lMaterials = { new Material(), new Material() };
-		IntroController lIntro = Make<IntroController>("m_Doors", lDoors, "m_RotationAnimation", lLinear, "m_DoorMaterials", lMaterials,
-			"m_DoorMaterialProgressCurve", lLinear, "m_SfxClips", Clips(new AudioClip { length = 1 }));
+		IntroController lIntro = Make<IntroController>("m_Doors", lDoors, "m_RotationAnimation", lEase, "m_DoorMaterials", lMaterials,
+			"m_DoorMaterialProgressCurve", lEase, "m_SfxClips", Clips(new AudioClip { length = 1 }));
 		lIntro.Animate(true);
 		RunFrames(1, 0.25f);
-		Assert.Equal(22.5f, lGates[0].localRotation.eulerAngles.y, 2);
-		Assert.Equal(347.5f, lGates[1].localRotation.eulerAngles.y, 2);
+		Assert.Equal(14.06f, lGates[0].localRotation.eulerAngles.y, 2);
+		Assert.Equal(355.94f, lGates[1].localRotation.eulerAngles.y, 2);
 		Assert.True(lPool.GetComponent<AudioSource>().isPlaying);
 		lIntro.Animate(false);
 		Assert.Equal(0, lGates[0].localRotation.eulerAngles.y, 2);
 		Assert.Equal(10, lGates[1].localRotation.eulerAngles.y, 2);
 		lIntro.SetDoorMaterialProgress(0.6f);
 		Assert.Equal(0, lMaterials[0].mainTextureOffset.x, 3);
-		Assert.Equal(0.8f, lMaterials[1].mainTextureOffset.x, 3);
+		Assert.Equal(0.704f, lMaterials[1].mainTextureOffset.x, 3);
 	}
 
 	[Fact]

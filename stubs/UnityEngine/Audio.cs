@@ -16,15 +16,21 @@ namespace UnityEngine
 		public AudioSource()
 		{
 			volume = 1f;
+			pitch = 1f;
 			playOnAwake = true;
 		}
 
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
 		public float volume { get; set; }
+		public float pitch { get; set; }
 		public float time { get; set; }
 		public bool playOnAwake { get; set; }
-		public bool isPlaying { get; private set; }
+		private bool m_Playing;
+		private float m_OneShotLeft;
+
+		// True while the clip or a one-shot plays.
+		public bool isPlaying { get { return m_Playing || m_OneShotLeft > 0f; } private set { m_Playing = value; } }
 
 		// Plays from `time`; a source already playing starts again.
 		public void Play()
@@ -51,14 +57,17 @@ namespace UnityEngine
 			time = 0f;
 		}
 
+		// Plays the clip once beside the source's own clip, which it leaves alone.
 		public void PlayOneShot(AudioClip pClip)
 		{
+			m_OneShotLeft = Mathf.Max(m_OneShotLeft, pClip.length);
 		}
 
 		// Audio runs in real time, whatever the time scale.
 		internal override void EngineUpdate()
 		{
-			if (!isPlaying)
+			m_OneShotLeft -= Time.unscaledDeltaTime;
+			if (!m_Playing)
 			{
 				return;
 			}
