@@ -137,15 +137,8 @@ public class MessagesTests : SceneTest
 		Assert.True(m_B.IsScreenActive);
 	}
 
-	[Theory]
-	[InlineData("entry")]
-	[InlineData("limit")]
-	[InlineData("blackout")]
-	[InlineData("runs")]
-	[InlineData("hours")]
-	[InlineData("firstVisit")]
-	[InlineData("tutorial")]
-	[InlineData("notReady")]
+	[Theory, InlineData("entry"), InlineData("limit"), InlineData("blackout"), InlineData("runs"),
+		InlineData("hours"), InlineData("firstVisit"), InlineData("tutorial"), InlineData("notReady")]
 	public void EachRuleHoldsBackTheMessageAndTheNextOneShows(string pRule)
 	{
 		Messages(pRule == "limit" ? 0 : 5);
