@@ -50,6 +50,12 @@ public class MessagesTests : SceneTest
 		m_UI.AddComponent<UI>();
 	}
 
+	public override void Dispose()
+	{
+		FuzzNetServer.StaticDataFile = FuzzNetServer.StaticConfigFile = null;
+		base.Dispose();
+	}
+
 	// A screen under the UI root with its panel (named pPanel) beneath it.
 	T Screen<T>(string pPanel) where T : UIScreen
 	{
