@@ -1,6 +1,7 @@
 /*
- * The game's controller. The track scripts wait for isTrackIntitialised, which becomes true once
- * PrepareTrackForEndless has prepared the track.
+ * The game's controller: whether the player has finished the tutorial, and isTrackIntitialised,
+ * which the track scripts wait for and which becomes true once PrepareTrackForEndless has prepared
+ * the track.
  */
 using System;
 using System.Collections;

@@ -2,6 +2,7 @@
  * The player's saved data: settings by key (whole numbers, with flags stored as 0 or 1), the
  * purchased item ids and the best score.
  */
+using System;
 using System.Collections.Generic;
 
 public class User : SingletonMonoBehaviour<User>
@@ -10,6 +11,17 @@ public class User : SingletonMonoBehaviour<User>
 	private HashSet<string> m_Purchases = new HashSet<string>();
 
 	public int BestScore;
+
+	public override void Awake()
+	{
+		base.Awake();
+		// The first launch is recorded for MessageManager's firstShownHours (Unix milliseconds).
+		long lFirstPlayed;
+		if (!GetSetting("FirstPlayedDate", out lFirstPlayed))
+		{
+			SetSetting("FirstPlayedDate", FuzzNetClient.FuzzNetTime.DateTimeToEpoch(DateTime.UtcNow, false));
+		}
+	}
 
 	public bool GetSetting(string pKey, out long pValue)
 	{

@@ -27,10 +27,14 @@ namespace UnityEngine
 		public float time { get; set; }
 		public bool playOnAwake { get; set; }
 		private bool m_Playing;
-		private float m_OneShotLeft;
+		private float m_OneShotTimeLeft;
 
-		// True while the clip or a one-shot plays.
-		public bool isPlaying { get { return m_Playing || m_OneShotLeft > 0f; } private set { m_Playing = value; } }
+		// As in Unity, a one-shot sound counts as playing until it ends.
+		public bool isPlaying
+		{
+			get { return m_Playing || m_OneShotTimeLeft > 0f; }
+			private set { m_Playing = value; }
+		}
 
 		// Plays from `time`; a source already playing starts again.
 		public void Play()
@@ -39,7 +43,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			if (isPlaying)
+			if (m_Playing)
 			{
 				time = 0f;
 			}
@@ -57,16 +61,15 @@ namespace UnityEngine
 			time = 0f;
 		}
 
-		// Plays the clip once beside the source's own clip, which it leaves alone.
 		public void PlayOneShot(AudioClip pClip)
 		{
-			m_OneShotLeft = Mathf.Max(m_OneShotLeft, pClip.length);
+			m_OneShotTimeLeft = Mathf.Max(m_OneShotTimeLeft, pClip.length);
 		}
 
 		// Audio runs in real time, whatever the time scale.
 		internal override void EngineUpdate()
 		{
-			m_OneShotLeft -= Time.unscaledDeltaTime;
+			m_OneShotTimeLeft -= Time.unscaledDeltaTime;
 			if (!m_Playing)
 			{
 				return;
