@@ -6,8 +6,10 @@
 using System;
 using System.Collections;
 
-public partial class GameController : SingletonMonoBehaviour<GameController>
+public class GameController : SingletonMonoBehaviour<GameController>
 {
+	public delegate void backButtonDelegate();
+
 	public bool tutorialComplete;
 
 	public bool isTrackIntitialised { get; private set; }
