@@ -163,7 +163,7 @@ public class BossWalkerController : MonoBehaviour {
 			totalDistanceTravelled = maxDistance;
 			reachedMax = true;
 		} else {
-			totalDistanceTravelled += distMod;
+			totalDistanceTravelled += Mathf.Abs(distMod);
 		}
 
 		// Finish invokes the callback without checking it, so this test is what keeps a missing

@@ -9,6 +9,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Serialization;
+using static ValidationUtility;
 
 [RequireComponent(typeof (TrackObjectModel))]
 public class DynamiteExplosionEffect : MonoBehaviour, ValidationUtility.IValidatable

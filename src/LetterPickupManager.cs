@@ -1,0 +1,15 @@
+/*
+ * Today's daily word: the word being collected, how many of its letters are picked up, and whether
+ * today's word is complete.
+ */
+public class LetterPickupManager : SingletonMonoBehaviour<LetterPickupManager>
+{
+	public string CurrentWord { get; set; }
+	public int Progress { get; set; }
+	public bool TodayComplete { get; set; }
+
+	public bool WordActive
+	{
+		get { return !string.IsNullOrEmpty(CurrentWord); }
+	}
+}
