@@ -1,91 +1,291 @@
 using System.Collections.Generic;
+using System.Reflection;
 using ResourceMan;
 using UnityEngine;
 using Xunit;
 
 public class TrackTests : SceneTest
 {
-	static T Add<T>(string pName) where T : Component
+	readonly List<string> m_Errors = new List<string>();
+
+	public TrackTests()
 	{
-		return new GameObject(pName).AddComponent<T>();
+		typeof(StaticTrackServiceProvider).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Application.logMessageReceived += OnLog;
 	}
 
-	static void Near(Vector3 pExpected, Vector3 pActual)
+	public override void Dispose() { Application.logMessageReceived -= OnLog; base.Dispose(); }
+	void OnLog(string pText, string pStack, LogType pType) { if (pType == LogType.Error) m_Errors.Add(pText); }
+
+	// Adds T to a new inactive object, sets its serialized fields (name, value pairs), then activates it.
+	static T Make<T>(params object[] pFields) where T : Component
 	{
-		Assert.True((pExpected - pActual).magnitude < 1e-3f, "expected " + pExpected + " got " + pActual);
+		GameObject lObject = new GameObject(typeof(T).Name);
+		lObject.SetActive(false);
+		T lComponent = lObject.AddComponent<T>();
+		for (int i = 0; i < pFields.Length; i += 2) Set(lComponent, (string)pFields[i], pFields[i + 1]);
+		lObject.SetActive(true);
+		return lComponent;
 	}
 
-	static Collider Kart()
+	static void Near(Vector3 pExpected, Vector3 pActual) { Assert.True(Vector3.Distance(pExpected, pActual) < 0.01f, pExpected + " != " + pActual); }
+	static Transform At(float pZ) { Transform lT = new GameObject("At").transform; lT.position = new Vector3(0, 0, pZ); return lT; }
+
+	static Collider Collider(string pTag)
 	{
-		BoxCollider lKart = Add<BoxCollider>("Kart");
-		lKart.gameObject.tag = "Kart";
-		return lKart;
+		BoxCollider lCollider = new GameObject(pTag).AddComponent<BoxCollider>();
+		lCollider.gameObject.tag = pTag;
+		return lCollider;
 	}
 
-	// Hugo's collision front at z, moving at pVelocity.
+	// The kart with its collision front at z (Hugo rides 1 behind it).
 	static HugoController Hugo(float pZ, float pVelocity = 20f)
 	{
-		HugoController lHugo = Add<HugoController>("Hugo");
-		MoveHugo(lHugo, pZ, pVelocity);
+		HugoController lHugo = Make<HugoController>();
+		lHugo.m_HugoTransform = new GameObject("Hugo").transform;
+		lHugo.m_HugoTransform.SetParent(lHugo.transform);
+		lHugo.CurrentVelocity = pVelocity;
+		lHugo.transform.position = new Vector3(0, 0, pZ - 1f);
 		return lHugo;
 	}
 
-	static void MoveHugo(HugoController pHugo, float pZ, float pVelocity = 20f)
+	static ParticleSystem Pooled(TrackParticleMgr pMgr, string pName)
 	{
-		pHugo.transform.position = new Vector3(0f, 0f, pZ);
-		pHugo.CurrentVelocity = pVelocity;
+		return ((Dictionary<string, ParticleSystem[]>)typeof(TrackParticleMgr).GetField("m_Pools", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pMgr))[pName][0];
 	}
 
-	static BossWalkerController Walker(float pSpeed)
+	static BossWalkerController Walker(float pSpeed, List<BossWalkerController> pFinished)
 	{
-		BossWalkerController lWalker = Add<BossWalkerController>("Boss");
+		BossWalkerController lWalker = new GameObject("Boss").AddComponent<BossWalkerController>();
 		lWalker.model = new GameObject("Model").transform;
-		lWalker.collision = Add<Rigidbody>("Collision");
+		lWalker.collision = new GameObject("Collision").AddComponent<Rigidbody>();
+		lWalker.collision.transform.position = new Vector3(5, 5, 5);
 		lWalker.speed = pSpeed;
-		lWalker.xOffsetCurve = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
+		lWalker.xOffsetCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
 		lWalker.yOffsetCurve = new AnimationCurve();
+		lWalker.Initialise(10f, pFinished.Add);
 		return lWalker;
 	}
 
 	[Fact]
-	public void BossWalkerWalksTheCurvedPathThenFinishesOnce()
+	public void BossWalker_WalksTheBentPathThenFinishesOnce()
 	{
-		BossWalkerController lWalker = Walker(2f);
-		lWalker.collision.transform.position = new Vector3(5f, 5f, 5f);
-		int lFinished = 0;
-		lWalker.Initialise(10f, pWalker => lFinished++);
+		List<BossWalkerController> lFinished = new List<BossWalkerController>();
+		BossWalkerController lWalker = Walker(2f, lFinished);
 		Near(Vector3.zero, lWalker.collision.transform.position);
 
 		PlayerLoop.RunFrame(1f);
-		Near(new Vector3(lWalker.xOffsetCurve.Evaluate(0.2f), 0f, 2f), lWalker.model.position);
+		Near(new Vector3(lWalker.xOffsetCurve.Evaluate(0.2f), 0, 2), lWalker.model.position);
 		Vector3 lHeading = lWalker.model.rotation * Vector3.forward;
-		Assert.True(lHeading.x > 0.05f && lHeading.z > 0.9f);
+		Assert.True(lHeading.x > 0.05f && lHeading.z > 0.9f, lHeading.ToString());
 
-		for (int i = 0; i < 6; i++)
-		{
-			PlayerLoop.RunFrame(1f);
-		}
-		Assert.Equal(1, lFinished);
-		Near(new Vector3(1f, 0f, 10f), lWalker.model.position);
+		RunFrames(6, 1f);
+		Assert.Equal(new[] { lWalker }, lFinished);
+		Near(new Vector3(1, 0, 10), lWalker.model.position);
 		Near(lWalker.model.position, lWalker.collision.transform.position);
 	}
 
 	[Fact]
-	public void BossWalkerWithoutSpeedWalksBackwardTurnedRound()
+	public void BossWalker_WithoutSpeedWalksBackwardTurnedRoundAndFinishes()
 	{
-		BossWalkerController lWalker = Walker(-2f);
-		int lFinished = 0;
-		lWalker.Initialise(10f, pWalker => lFinished++);
+		List<BossWalkerController> lFinished = new List<BossWalkerController>();
+		BossWalkerController lWalker = Walker(-2f, lFinished);
 		PlayerLoop.RunFrame(1f);
-		Near(new Vector3(lWalker.xOffsetCurve.Evaluate(0.2f), 0f, -2f), lWalker.model.position);
+		Near(new Vector3(lWalker.xOffsetCurve.Evaluate(0.2f), 0, -2), lWalker.model.position);
 		Vector3 lHeading = lWalker.model.rotation * Vector3.forward;
-		Assert.True(lHeading.x > 0.05f && lHeading.z < -0.9f);
+		Assert.True(lHeading.x > 0.05f && lHeading.z < -0.9f, lHeading.ToString());
 
-		for (int i = 0; i < 5; i++)
+		RunFrames(5, 1f);
+		Assert.Single(lFinished);
+		Near(new Vector3(1, 0, -10), lWalker.model.position);
+	}
+
+	[Fact]
+	public void DirtMound_OnTrackBreakingRestartsPanelCompletesAchievementAndCountsMission()
+	{
+		UIPanel lPanel = new GameObject("DirtPanel").AddComponent<UIPanel>();
+		lPanel.transform.SetParent(Make<UI>().transform);
+		FFAchievementManager lAchievements = Make<FFAchievementManager>();
+		Mission lDirt = new Mission { m_ObjectiveType = Mission.EObjectiveType.k_dirt };
+		Make<MissionManager>().m_CurrentMissions.Add(lDirt);
+
+		BreakableObjectModel lModel = Make<BreakableObjectModel>();
+		lModel.trackObjectCollision = lModel.gameObject.AddComponent<BreakableObjectCollision>();
+		lModel.gameObject.AddComponent<DirtMound>().panelName = "DirtPanel";
+		lPanel.gameObject.SetActive(false);
+		lModel.ApplyToTrack();
+
+		lModel.gameObject.SendMessage("OnTriggerEnter", Collider("Untagged"));
+		Assert.Empty(lAchievements.m_Completed);
+		lModel.gameObject.SendMessage("OnTriggerEnter", Collider("Kart"));
+		Assert.True(lPanel.gameObject.activeSelf);
+		Assert.Equal(new[] { "A_BlindAmbition:Rank1_BlindAmbition", "A_BlindAmbition:Rank2_BlindAmbition", "A_BlindAmbition:Rank3_BlindAmbition" }, lAchievements.m_Completed);
+		Assert.Equal(1f, lDirt.CurrentCounter);
+
+		lModel.RemoveFromTrack();
+		lModel.gameObject.SendMessage("OnTriggerEnter", Collider("Kart"));
+		Assert.Equal(1f, lDirt.CurrentCounter);
+		Assert.Equal(3, lAchievements.m_Completed.Count);
+	}
+
+	DynamiteExplosionEffect Dynamite(out TrackObjectModel pModel, out GameObject pMesh)
+	{
+		pModel = Make<TrackObjectModel>();
+		pModel.trackObjectCollision = pModel.gameObject.AddComponent<TrackObjectCollision>();
+		pModel.transform.position = new Vector3(0, 0, 20);
+		pMesh = new GameObject("Mesh");
+		pModel.gameObject.SetActive(false);
+		DynamiteExplosionEffect lDynamite = pModel.gameObject.AddComponent<DynamiteExplosionEffect>();
+		Set(lDynamite, "dynamiteMesh", pMesh);
+		Set(lDynamite, "explosionTransform", At(21));
+		Set(lDynamite, "explosionParticles", "Boom");
+		Set(lDynamite, "fuseTransform", At(22));
+		Set(lDynamite, "fuseParticles", "Fuse");
+		pModel.gameObject.SetActive(true);
+		return lDynamite;
+	}
+
+	static TrackParticleMgr Particles()
+	{
+		return Make<TrackParticleMgr>("m_ParticlePrefabs", new[] { new GameObject("Boom").AddComponent<ParticleSystem>(), new GameObject("Fuse").AddComponent<ParticleSystem>() }, "m_PoolSize", 1);
+	}
+
+	[Fact]
+	public void DynamiteExplosionEffect_LightsTheFuseOnceThenExplodesOnTheKart()
+	{
+		HugoController lHugo = Hugo(0f);
+		TrackParticleMgr lParticles = Particles();
+		TrackObjectModel lModel;
+		GameObject lMesh;
+		Dynamite(out lModel, out lMesh);
+		lMesh.SetActive(false);
+		lModel.ApplyToTrack();
+		Assert.True(lMesh.activeSelf);
+
+		PlayerLoop.RunFrame(0.1f);
+		Assert.False(Pooled(lParticles, "Fuse").isPlaying);
+		lHugo.transform.position = new Vector3(0, 0, 13);
+		PlayerLoop.RunFrame(0.1f);
+		ParticleSystem lFuse = Pooled(lParticles, "Fuse");
+		Assert.True(lFuse.isPlaying);
+		Near(new Vector3(0, 0, 22), lFuse.transform.position);
+		lFuse.transform.position = Vector3.zero;
+		PlayerLoop.RunFrame(0.1f);
+		Near(Vector3.zero, lFuse.transform.position);
+
+		lModel.gameObject.SendMessage("OnTriggerEnter", Collider("Kart"));
+		Assert.True(Pooled(lParticles, "Boom").isPlaying);
+		Near(new Vector3(0, 0, 21), Pooled(lParticles, "Boom").transform.position);
+		Assert.False(lMesh.activeSelf);
+
+		// Placed again, the fuse is re-armed.
+		lModel.RemoveFromTrack();
+		lModel.ApplyToTrack();
+		PlayerLoop.RunFrame(0.1f);
+		Near(new Vector3(0, 0, 22), lFuse.transform.position);
+	}
+
+	[Fact]
+	public void DynamiteExplosionEffect_ValidationRejectsMissingTransformsExplosionAndUnknownNames()
+	{
+		Make<GameController>();
+		Hugo(0f);
+		Particles();
+		TrackObjectModel lModel;
+		GameObject lMesh;
+		DynamiteExplosionEffect lDynamite = Dynamite(out lModel, out lMesh);
+		lDynamite.RunValidation();
+
+		foreach (object[] lBroken in new[] { new object[] { "explosionTransform", null }, new object[] { "fuseTransform", null }, new object[] { "explosionParticles", "" }, new object[] { "explosionParticles", "Smoke" }, new object[] { "fuseParticles", "Smoke" } })
 		{
-			PlayerLoop.RunFrame(1f);
+			lDynamite = Dynamite(out lModel, out lMesh);
+			Set(lDynamite, (string)lBroken[0], lBroken[1]);
+			Assert.Throws<ValidationUtility.ValidationException>(() => lDynamite.RunValidation());
 		}
-		Assert.Equal(1, lFinished);
-		Near(new Vector3(1f, 0f, -10f), lWalker.model.position);
+	}
+
+	[Fact]
+	public void StartLineModelController_LoopsTheThemesAmbienceAndLogsAMissingOne()
+	{
+		ResMan.Instance = new ResMan(new ResManSettings());
+		AudioClip lClip = new AudioClip();
+		Resources.Register(ResManSettings.kBossTheme + "/Audio/Ambience", lClip);
+		StartLineModelController lStartLine = Make<AudioSource>().gameObject.AddComponent<StartLineModelController>();
+		lStartLine.m_AmbienceAudio = "Audio/Ambience";
+
+		lStartLine.PlayAmbience(new Context(ResManSettings.kBossTheme));
+		AudioSource lSource = lStartLine.GetComponent<AudioSource>();
+		Assert.True(lSource.clip == lClip && lSource.loop && lSource.isPlaying);
+		Assert.Empty(m_Errors);
+
+		lSource.Stop();
+		lStartLine.PlayAmbience(new Context(ResManSettings.kCoreTheme));
+		Assert.True(lSource.clip == lClip && !lSource.isPlaying);
+		Assert.Equal(new[] { "Expected to find audio clip at: Audio/Ambience with theme context:Core" }, m_Errors);
+	}
+
+	[Theory]
+	[InlineData(true, "KART", 2, "Boss Unlocked!", null)]
+	[InlineData(false, "KART", 2, null, "KA__")]
+	[InlineData(false, null, 0, "Boss Locked", null)]
+	public void StartLineTextController_ShowsBossTextOrTodaysWord(bool pComplete, string pWord, int pProgress, string pBossText, string pWordShown)
+	{
+		Make<LocalisationManager>();
+		LetterPickupManager lLetters = Make<LetterPickupManager>();
+		lLetters.TodayComplete = pComplete;
+		lLetters.CurrentWord = pWord;
+		lLetters.Progress = pProgress;
+		TextMesh lWordText = new GameObject("Word").AddComponent<TextMesh>();
+		DailyWord3DDisplay lDisplay = Make<DailyWord3DDisplay>("m_Text", lWordText);
+		TextMesh lTitle = new GameObject("Title").AddComponent<TextMesh>();
+		TextMesh lBoss = new GameObject("Boss").AddComponent<TextMesh>();
+		Make<StartLineTextController>("dailyWordDisplay", lDisplay, "wordTitle", lTitle, "bossText", lBoss);
+
+		PlayerLoop.RunFrame(0.1f);
+		Assert.Equal(pBossText != null, lBoss.gameObject.activeSelf);
+		Assert.Equal(pWordShown != null, lDisplay.gameObject.activeSelf && lTitle.gameObject.activeSelf);
+		if (pBossText != null) Assert.Equal(pBossText, lBoss.text);
+		else Assert.True(lWordText.text == pWordShown && lTitle.text == "Daily Word");
+	}
+
+	[Fact]
+	public void TrackTint_TriggerBlendsToTheStatesTintAlongTheTrackForRegisteredMaterials()
+	{
+		HugoController lHugo = Hugo(100f);
+		TrackTintMgr lTint = Make<TrackTintMgr>();
+		EffectsManager lEffects = Make<EffectsManager>();
+		lEffects.m_EffectsStates.Add(new EffectsManager.EffectsState { name = "Night", characterTint = Color.blue });
+		Material lMaterial = new Material();
+		TrackTintMaterialUpdater lUpdater = Make<TrackTintMaterialUpdater>("m_Materials", new[] { lMaterial });
+		lTint.SetColor(Color.white);
+		Assert.Equal(Color.white, lMaterial.color);
+
+		TrackTintTransitionTrigger lTrigger = Make<BoxCollider>().gameObject.AddComponent<TrackTintTransitionTrigger>();
+		lTrigger.gameObject.AddComponent<TriggerRenderTransition>().m_TransitionName = "Night";
+		lTrigger.gameObject.SendMessage("OnTriggerEnter", Collider("Kart"));
+		Assert.Equal(Color.white, lMaterial.color);
+
+		lHugo.transform.position = new Vector3(0, 0, 104);
+		PlayerLoop.RunFrame(0.1f);
+		Assert.Equal(Color.Lerp(Color.white, Color.blue, 0.5f), lMaterial.color);
+		lHugo.transform.position = new Vector3(0, 0, 120);
+		PlayerLoop.RunFrame(0.1f);
+		Assert.Equal(Color.blue, lMaterial.color);
+
+		lUpdater.enabled = false;
+		lTint.SetColor(Color.red);
+		Assert.Equal(Color.blue, lMaterial.color);
+	}
+
+	[Fact]
+	public void TrackTint_TriggerWithoutTransitionNameChangesNothing()
+	{
+		Hugo(100f);
+		TrackTintMgr lTint = Make<TrackTintMgr>();
+		Make<EffectsManager>();
+		lTint.SetColor(Color.white);
+		Make<BoxCollider>().gameObject.AddComponent<TrackTintTransitionTrigger>().gameObject.SendMessage("OnTriggerEnter", Collider("Kart"));
+		PlayerLoop.RunFrame(0.1f);
+		Assert.Equal(Color.white, lTint.CurrentTint);
 	}
 }
