@@ -6,6 +6,7 @@ using Xunit;
 
 public class TrackTests : SceneTest
 {
+	static readonly Color k_White = new Color(1, 1, 1, 1), k_Blue = new Color(0, 0, 1, 1), k_Red = new Color(1, 0, 0, 1);
 	readonly List<string> m_Errors = new List<string>();
 
 	public TrackTests()
@@ -254,27 +255,27 @@ public class TrackTests : SceneTest
 		HugoController lHugo = Hugo(100f);
 		TrackTintMgr lTint = Make<TrackTintMgr>();
 		EffectsManager lEffects = Make<EffectsManager>();
-		lEffects.m_EffectsStates.Add(new EffectsManager.EffectsState { name = "Night", characterTint = Color.blue });
+		lEffects.m_EffectsStates.Add(new EffectsManager.EffectsState { name = "Night", characterTint = k_Blue });
 		Material lMaterial = new Material();
 		TrackTintMaterialUpdater lUpdater = Make<TrackTintMaterialUpdater>("m_Materials", new[] { lMaterial });
-		lTint.SetColor(Color.white);
-		Assert.Equal(Color.white, lMaterial.color);
+		lTint.SetColor(k_White);
+		Assert.Equal(k_White, lMaterial.color);
 
 		TrackTintTransitionTrigger lTrigger = Make<BoxCollider>().gameObject.AddComponent<TrackTintTransitionTrigger>();
 		lTrigger.gameObject.AddComponent<TriggerRenderTransition>().m_TransitionName = "Night";
 		lTrigger.gameObject.SendMessage("OnTriggerEnter", Collider("Kart"));
-		Assert.Equal(Color.white, lMaterial.color);
+		Assert.Equal(k_White, lMaterial.color);
 
 		lHugo.transform.position = new Vector3(0, 0, 104);
 		PlayerLoop.RunFrame(0.1f);
-		Assert.Equal(Color.Lerp(Color.white, Color.blue, 0.5f), lMaterial.color);
+		Assert.Equal(Color.Lerp(k_White, k_Blue, 0.5f), lMaterial.color);
 		lHugo.transform.position = new Vector3(0, 0, 120);
 		PlayerLoop.RunFrame(0.1f);
-		Assert.Equal(Color.blue, lMaterial.color);
+		Assert.Equal(k_Blue, lMaterial.color);
 
 		lUpdater.enabled = false;
-		lTint.SetColor(Color.red);
-		Assert.Equal(Color.blue, lMaterial.color);
+		lTint.SetColor(k_Red);
+		Assert.Equal(k_Blue, lMaterial.color);
 	}
 
 	[Fact]
@@ -283,9 +284,9 @@ public class TrackTests : SceneTest
 		Hugo(100f);
 		TrackTintMgr lTint = Make<TrackTintMgr>();
 		Make<EffectsManager>();
-		lTint.SetColor(Color.white);
+		lTint.SetColor(k_White);
 		Make<BoxCollider>().gameObject.AddComponent<TrackTintTransitionTrigger>().gameObject.SendMessage("OnTriggerEnter", Collider("Kart"));
 		PlayerLoop.RunFrame(0.1f);
-		Assert.Equal(Color.white, lTint.CurrentTint);
+		Assert.Equal(k_White, lTint.CurrentTint);
 	}
 }
