@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using ResourceMan;
 using UnityEngine;
@@ -110,9 +111,8 @@ public class TrackTests : SceneTest
 		Mission lDirt = new Mission { m_ObjectiveType = Mission.EObjectiveType.k_dirt };
 		Make<MissionManager>().m_CurrentMissions.Add(lDirt);
 
-		BreakableObjectModel lModel = Make<BreakableObjectModel>();
+		BreakableObjectModel lModel = Make<DirtMound>("panelName", "DirtPanel").GetComponent<BreakableObjectModel>();
 		lModel.trackObjectCollision = lModel.gameObject.AddComponent<BreakableObjectCollision>();
-		lModel.gameObject.AddComponent<DirtMound>().panelName = "DirtPanel";
 		lPanel.gameObject.SetActive(false);
 		lModel.ApplyToTrack();
 
@@ -120,7 +120,7 @@ public class TrackTests : SceneTest
 		Assert.Empty(lAchievements.m_Completed);
 		lModel.gameObject.SendMessage("OnTriggerEnter", Collider("Kart"));
 		Assert.True(lPanel.gameObject.activeSelf);
-		Assert.Equal(new[] { "A_BlindAmbition:Rank1_BlindAmbition", "A_BlindAmbition:Rank2_BlindAmbition", "A_BlindAmbition:Rank3_BlindAmbition" }, lAchievements.m_Completed);
+		Assert.Equal(new[] { 1, 2, 3 }.Select(i => "A_BlindAmbition:Rank" + i + "_BlindAmbition"), lAchievements.m_Completed);
 		Assert.Equal(1f, lDirt.CurrentCounter);
 
 		lModel.RemoveFromTrack();
@@ -129,20 +129,13 @@ public class TrackTests : SceneTest
 		Assert.Equal(3, lAchievements.m_Completed.Count);
 	}
 
-	DynamiteExplosionEffect Dynamite(out TrackObjectModel pModel, out GameObject pMesh)
+	static DynamiteExplosionEffect Dynamite(out TrackObjectModel pModel, out GameObject pMesh)
 	{
-		pModel = Make<TrackObjectModel>();
+		DynamiteExplosionEffect lDynamite = Make<DynamiteExplosionEffect>("dynamiteMesh", pMesh = new GameObject("Mesh"), "explosionTransform", At(21),
+			"explosionParticles", "Boom", "fuseTransform", At(22), "fuseParticles", "Fuse");
+		lDynamite.transform.position = new Vector3(0, 0, 20);
+		pModel = lDynamite.GetComponent<TrackObjectModel>();
 		pModel.trackObjectCollision = pModel.gameObject.AddComponent<TrackObjectCollision>();
-		pModel.transform.position = new Vector3(0, 0, 20);
-		pMesh = new GameObject("Mesh");
-		pModel.gameObject.SetActive(false);
-		DynamiteExplosionEffect lDynamite = pModel.gameObject.AddComponent<DynamiteExplosionEffect>();
-		Set(lDynamite, "dynamiteMesh", pMesh);
-		Set(lDynamite, "explosionTransform", At(21));
-		Set(lDynamite, "explosionParticles", "Boom");
-		Set(lDynamite, "fuseTransform", At(22));
-		Set(lDynamite, "fuseParticles", "Fuse");
-		pModel.gameObject.SetActive(true);
 		return lDynamite;
 	}
 
@@ -197,10 +190,11 @@ public class TrackTests : SceneTest
 		DynamiteExplosionEffect lDynamite = Dynamite(out lModel, out lMesh);
 		lDynamite.RunValidation();
 
-		foreach (object[] lBroken in new[] { new object[] { "explosionTransform", null }, new object[] { "fuseTransform", null }, new object[] { "explosionParticles", "" }, new object[] { "explosionParticles", "Smoke" }, new object[] { "fuseParticles", "Smoke" } })
+		object[] lBroken = { "explosionTransform", null, "fuseTransform", null, "explosionParticles", "", "explosionParticles", "Smoke", "fuseParticles", "Smoke" };
+		for (int i = 0; i < lBroken.Length; i += 2)
 		{
 			lDynamite = Dynamite(out lModel, out lMesh);
-			Set(lDynamite, (string)lBroken[0], lBroken[1]);
+			Set(lDynamite, (string)lBroken[i], lBroken[i + 1]);
 			Assert.Throws<ValidationUtility.ValidationException>(() => lDynamite.RunValidation());
 		}
 	}
