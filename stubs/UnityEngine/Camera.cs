@@ -1,8 +1,15 @@
-// Stand-in for the Unity engine: Camera (renders nothing) and Camera.main.
+// Stand-in for the Unity engine: Camera (renders nothing), its target texture and Camera.main.
 namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
+		public RenderTexture targetTexture { get; set; }
+
+		// Draws nothing.
+		public void Render()
+		{
+		}
+
 		// The first enabled camera on an active object tagged "MainCamera".
 		public static Camera main
 		{
