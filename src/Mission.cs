@@ -12,7 +12,13 @@ public class Mission
 		Rare
 	}
 
+	public enum EObjectiveType
+	{
+		k_dirt
+	}
+
 	public EMissionType m_MissionType;
+	public EObjectiveType m_ObjectiveType;
 	public string m_Text;
 	public int m_Target;
 	public float m_TargetScale = 1f;
