@@ -38,8 +38,8 @@ public class FacebookReward : SingletonMonoBehaviour<FacebookReward>
 			if (lReward is GemPackage || lReward is CoinPackage)
 			{
 				GemPackage lGems = lReward as GemPackage;
-				lTile.GetComponentInChildren<UILabel>().text = lGems != null ? lGems.decryptedGems.ToString() : (lReward as CoinPackage).decryptedCoins.ToString();
-				lTile.GetComponentInChildren<UISprite>().spriteName = (lGems != null ? "Gems" : "Coins") + pNameExtension;
+				lTile.GetComponentInChildren<UILabel>(true).text = lGems != null ? lGems.decryptedGems.ToString() : (lReward as CoinPackage).decryptedCoins.ToString();
+				lTile.GetComponentInChildren<UISprite>(true).spriteName = (lGems != null ? "Gems" : "Coins") + pNameExtension;
 			}
 		}
 		pGrid.GetComponent<UIGrid>().Reposition();
