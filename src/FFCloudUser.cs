@@ -5,6 +5,7 @@ public class FFCloudUser
 {
 	public enum eCloudActionRequired
 	{
-		eNone
+		eNone,
+		eDownload
 	}
 }

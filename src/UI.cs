@@ -61,4 +61,35 @@ public class UI : UIBase<UI>
 	{
 		pSprite.spriteName = pSpriteName;
 	}
+
+	/// <summary>
+	/// Plays the tweens under pRoot again from their start, as when the screen first opened.
+	/// </summary>
+	public void ResetAnimators(GameObject pRoot)
+	{
+		foreach (UITweener lTweener in pRoot.GetComponentsInChildren<UITweener>(true))
+		{
+			lTweener.ResetToBeginning();
+			lTweener.PlayForward();
+		}
+	}
+
+	public void ExitApplicationCallback()
+	{
+		Application.Quit();
+	}
+
+	/// <summary>
+	/// The UI keeps no state of its own from one run to the next, so there is nothing to reset.
+	/// </summary>
+	public void ResetGame()
+	{
+	}
+
+	/// <summary>
+	/// Nothing is drawn, so no glyphs need preparing before the run.
+	/// </summary>
+	public void PrepareDynamicFont()
+	{
+	}
 }

@@ -2,6 +2,7 @@
  * The player's saved data: settings by key (whole numbers, with flags stored as 0 or 1), the
  * purchased item ids and the best score.
  */
+using System;
 using System.Collections.Generic;
 
 public class User : SingletonMonoBehaviour<User>
@@ -63,5 +64,32 @@ public class User : SingletonMonoBehaviour<User>
 	public bool CheckPurchase(string pItemId)
 	{
 		return m_Purchases.Contains(pItemId);
+	}
+
+	/// <summary>
+	/// What the cloud save asks of the game; nothing is reached, so it stays eNone unless set.
+	/// </summary>
+	public FFCloudUser.eCloudActionRequired CloudActionRequired;
+
+	/// <summary>
+	/// True when this device's save was cleared because it was made against another server.
+	/// </summary>
+	public bool ServerTypeHasChanged;
+
+	public event Action OnCloudDataDownloaded;
+
+	/// <summary>
+	/// Takes a pending download of the cloud save and tells the listeners that its data arrived.
+	/// </summary>
+	public void HandleCloudAction()
+	{
+		if (CloudActionRequired == FFCloudUser.eCloudActionRequired.eDownload)
+		{
+			CloudActionRequired = FFCloudUser.eCloudActionRequired.eNone;
+			if (OnCloudDataDownloaded != null)
+			{
+				OnCloudDataDownloaded();
+			}
+		}
 	}
 }

@@ -16,6 +16,12 @@ namespace UnityEngine
 			Debug.Log(url);
 		}
 
+		// No application to close: the request is logged.
+		public static void Quit()
+		{
+			Debug.Log("Application.Quit");
+		}
+
 		internal static void RaiseLog(string pCondition, string pStackTrace, LogType pType)
 		{
 			LogCallback lHandler = logMessageReceived;
