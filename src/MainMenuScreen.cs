@@ -12,9 +12,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using FFAudio;
-using SelnoRelClient;
-using SelnoRelClient.Store;
-using SelnoRelClient.Store.Core;
+using FuzzNetClient;
+using FuzzNetClient.Store;
+using FuzzNetClient.Store.Core;
 using BrivaRo.Adverts;
 using MessageScreens;
 using UnityEngine;
@@ -474,7 +474,7 @@ public class MainMenuScreen : UISingletonScreen<MainMenuScreen>, IMessageManager
 		// The server-change notice appears only when this screen is topmost, and at most once.
 		if (UIScreen.TopScreen == this && !m_NotifiedServerChange && SingletonMonoBehaviour<User>.Instance.ServerTypeHasChanged)
 		{
-			UISingletonScreen<Message>.Instance.DisplaySimpleMessage("Server Change", string.Format("Developer: The save data on this device was cleared as it was created pointing to a different server.\nYou are now using server:{0}\n(You will never see this if you only use app store builds)", SelnoRelterManager.Instance.ServerType));
+			UISingletonScreen<Message>.Instance.DisplaySimpleMessage("Server Change", string.Format("Developer: The save data on this device was cleared as it was created pointing to a different server.\nYou are now using server:{0}\n(You will never see this if you only use app store builds)", FuzzNetterManager.Instance.ServerType));
 			m_NotifiedServerChange = true;
 		}
 		UpdateNotificationTiles();
@@ -546,17 +546,17 @@ public class MainMenuScreen : UISingletonScreen<MainMenuScreen>, IMessageManager
 		}
 		for (int i = 0; i < StoreNames.Length; i++)
 		{
-			SelnoRelClient.Store.Core.StoreFront storeFront = StoreManager.Instance.GetStoreFront(StoreNames[i].StoreFront);
+			FuzzNetClient.Store.Core.StoreFront storeFront = StoreManager.Instance.GetStoreFront(StoreNames[i].StoreFront);
 			for (int j = 0; j < storeFront.Items.Length; j++)
 			{
 				StoreItem storeItem = storeFront.Items[j];
 				for (int k = 0; k < storeItem.Rewards.Length; k++)
 				{
-					if (!(storeItem.Rewards[k] is SelnoRelClient.HugoTrollRace2.StoreItems.ObjectTagRewardPackage))
+					if (!(storeItem.Rewards[k] is FuzzNetClient.MiderelTrollRace2.StoreItems.ObjectTagRewardPackage))
 					{
 						continue;
 					}
-					SelnoRelClient.HugoTrollRace2.StoreItems.ObjectTagRewardPackage objectTagRewardPackage = storeItem.Rewards[k] as SelnoRelClient.HugoTrollRace2.StoreItems.ObjectTagRewardPackage;
+					FuzzNetClient.MiderelTrollRace2.StoreItems.ObjectTagRewardPackage objectTagRewardPackage = storeItem.Rewards[k] as FuzzNetClient.MiderelTrollRace2.StoreItems.ObjectTagRewardPackage;
 					if (objectTagRewardPackage.decryptedTag == "Gift" && !SingletonMonoBehaviour<User>.Instance.CheckPurchase(storeItem.ItemId))
 					{
 						StoreNames[i].AddBadgeFn(storeItem, StoreNames[i].ButtonName);
