@@ -12,6 +12,17 @@ public class User : SingletonMonoBehaviour<User>
 
 	public int BestScore;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The first launch is recorded for MessageManager's firstShownHours (Unix milliseconds).
+		long lFirstPlayed;
+		if (!GetSetting("FirstPlayedDate", out lFirstPlayed))
+		{
+			SetSetting("FirstPlayedDate", FuzzNetClient.FuzzNetTime.DateTimeToEpoch(DateTime.UtcNow, false));
+		}
+	}
+
 	public bool GetSetting(string pKey, out long pValue)
 	{
 		return m_Settings.TryGetValue(pKey, out pValue);

@@ -16,12 +16,14 @@ namespace UnityEngine
 		public AudioSource()
 		{
 			volume = 1f;
+			pitch = 1f;
 			playOnAwake = true;
 		}
 
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
 		public float volume { get; set; }
+		public float pitch { get; set; }
 		public float time { get; set; }
 		public bool playOnAwake { get; set; }
 		private bool m_Playing;
