@@ -3,6 +3,7 @@
  * their outfits, and the face rendering they share: FaceRender draws the face segments, shown
  * on a UV reference object, into a character's render texture through the face camera.
  */
+using FuzzNetClient.Store.Core;
 using UnityEngine;
 
 public class CharacterManager : SingletonMonoBehaviour<CharacterManager>
@@ -113,4 +114,16 @@ public class CharacterManager : SingletonMonoBehaviour<CharacterManager>
 	/// </summary>
 	[SerializeField]
 	private Camera m_FaceCamera;
+
+	/// <summary>
+	/// Dresses the current character in the bought outfit, which is named as its store item.
+	/// </summary>
+	public void EquipStoreItem(StoreItem pItem)
+	{
+		this.m_CurrentOutfit = pItem.Name;
+		if (this.m_CurrentCharacterHandler != null)
+		{
+			this.m_CurrentCharacterHandler.ChangeItem(pItem.Name);
+		}
+	}
 }

@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections;
+using FuzzNetClient.Store.Core;
 
 public class GameController : SingletonMonoBehaviour<GameController>
 {
@@ -30,5 +31,36 @@ public class GameController : SingletonMonoBehaviour<GameController>
 		{
 			pOnComplete();
 		}
+	}
+
+	/// <summary>
+	/// The friends' scores come from the sign-in service, which has none here: nothing to collect.
+	/// </summary>
+	public void CheckCollectLeaderboard()
+	{
+	}
+
+	/// <summary>
+	/// Reloads the store fronts and their items from the store service.
+	/// </summary>
+	public void UpdateStoreData(bool pForce)
+	{
+		StoreManager.Instance.ReloadStoreData();
+	}
+
+	/// <summary>
+	/// The intro cutscene drives Hugo until the run begins.
+	/// </summary>
+	public void GameIntro()
+	{
+		SingletonMonoBehaviour<HugoController>.Instance.ControlState = HugoController.Control.Cutscene;
+	}
+
+	/// <summary>
+	/// The run begins: Hugo takes control of his vehicle.
+	/// </summary>
+	public void StartEndless()
+	{
+		SingletonMonoBehaviour<HugoController>.Instance.ControlState = HugoController.Control.Vehicle;
 	}
 }

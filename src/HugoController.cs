@@ -93,4 +93,17 @@ public class HugoController : SingletonMonoBehaviour<HugoController>
 			}
 		}
 	}
+
+	/// <summary>
+	/// Back to the start for a new run: the middle lane at the start of the track, at the lowest
+	/// speed.
+	/// </summary>
+	public void NewGame()
+	{
+		m_Lane = 0;
+		m_LaneChangeTimer = -1.0f;
+		transform.position = new Vector3(0.0f, transform.position.y, 0.0f);
+		TargetVelocity = m_MinVelocity;
+		CurrentVelocity = m_MinVelocity;
+	}
 }
