@@ -12,4 +12,12 @@ public class LetterPickupManager : SingletonMonoBehaviour<LetterPickupManager>
 	{
 		get { return !string.IsNullOrEmpty(CurrentWord); }
 	}
+
+	/// <summary>
+	/// The daily word's letters are collected within one run: each run starts with none.
+	/// </summary>
+	public void ResetPerRunValues()
+	{
+		Progress = 0;
+	}
 }

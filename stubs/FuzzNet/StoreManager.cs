@@ -67,6 +67,14 @@ namespace FuzzNetClient.Store.Core
 			}
 		}
 
+		/// <summary>
+		/// Drops the loaded store fronts, so the next use reads the data file again.
+		/// </summary>
+		public void ReloadStoreData()
+		{
+			m_StoreFronts = null;
+		}
+
 		public StoreFront GetStoreFront( string pName )
 		{
 			return StoreFrontList == null ? null : StoreFrontList.Find( pFront => pFront.Name == pName );
