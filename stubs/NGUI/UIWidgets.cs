@@ -6,19 +6,13 @@ public abstract class UIRect : MonoBehaviour
 	public class AnchorPoint
 	{
 		public Transform target;
-		public float relative;
 		public int absolute;
-
-		public AnchorPoint(float pRelative)
-		{
-			relative = pRelative;
-		}
 	}
 
-	public AnchorPoint leftAnchor = new AnchorPoint(0f);
-	public AnchorPoint rightAnchor = new AnchorPoint(1f);
-	public AnchorPoint bottomAnchor = new AnchorPoint(0f);
-	public AnchorPoint topAnchor = new AnchorPoint(1f);
+	public AnchorPoint leftAnchor = new AnchorPoint();
+	public AnchorPoint rightAnchor = new AnchorPoint();
+	public AnchorPoint bottomAnchor = new AnchorPoint();
+	public AnchorPoint topAnchor = new AnchorPoint();
 
 	public abstract float alpha { get; set; }
 

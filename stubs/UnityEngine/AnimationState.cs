@@ -42,7 +42,7 @@ namespace UnityEngine
 		}
 
 		public AnimationClip clip { get; private set; }
-		public string name { get; set; }
+		public string name { get; private set; }
 		// True while the animation plays.
 		public bool enabled { get; set; }
 		public float time { get; set; }

@@ -64,12 +64,7 @@ namespace UnityEngine
 		// Takes effect at the end of the current frame.
 		public static void Destroy(Object pObject)
 		{
-			PlayerLoop.Destroy(pObject, false);
-		}
-
-		public static void DestroyImmediate(Object pObject)
-		{
-			PlayerLoop.Destroy(pObject, true);
+			PlayerLoop.Destroy(pObject);
 		}
 
 		public static T Instantiate<T>(T pOriginal) where T : Object

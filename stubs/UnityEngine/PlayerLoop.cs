@@ -171,17 +171,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Destroy(Object pObject, bool pNow)
+		internal static void Destroy(Object pObject)
 		{
-			if (!pObject)
-			{
-				return;
-			}
-			if (pNow)
-			{
-				DestroyNow(pObject);
-			}
-			else if (!s_ToDestroy.Contains(pObject))
+			if (pObject && !s_ToDestroy.Contains(pObject))
 			{
 				s_ToDestroy.Add(pObject);
 			}

@@ -3,17 +3,5 @@ namespace UnityEngine
 {
 	public struct Rect
 	{
-		public float x;
-		public float y;
-		public float width;
-		public float height;
-
-		public Rect(float pX, float pY, float pWidth, float pHeight)
-		{
-			x = pX;
-			y = pY;
-			width = pWidth;
-			height = pHeight;
-		}
 	}
 }

@@ -60,7 +60,7 @@ namespace UnityEngine
 
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Mesh sharedMesh { get; set; }
+		public Mesh sharedMesh { get; }
 		public Transform rootBone { get; set; }
 		public Transform[] bones { get; set; }
 	}

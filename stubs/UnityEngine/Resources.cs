@@ -17,7 +17,6 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		static readonly string[] s_Extensions = { ".txt", ".json", ".bytes" };
 		static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
 		static string[] s_Folders;
 
@@ -32,12 +31,7 @@ namespace UnityEngine
 			s_Assets.Clear();
 		}
 
-		public static Object Load(string path)
-		{
-			return Load<Object>(path);
-		}
-
-		// A placed asset, else a text file Resources/<path>.txt (.json, .bytes) copied next to the assembly; null when absent.
+		// A placed asset, else a text file Resources/<path>.txt copied next to the assembly; null when absent.
 		public static T Load<T>(string path) where T : Object
 		{
 			Object lAsset;
@@ -55,13 +49,10 @@ namespace UnityEngine
 			}
 			foreach (string lFolder in s_Folders)
 			{
-				foreach (string lExtension in s_Extensions)
+				string lFile = Path.Combine(lFolder, path + ".txt");
+				if (File.Exists(lFile))
 				{
-					string lFile = Path.Combine(lFolder, path + lExtension);
-					if (File.Exists(lFile))
-					{
-						return new TextAsset(File.ReadAllText(lFile)) { name = Path.GetFileName(path) } as T;
-					}
+					return new TextAsset(File.ReadAllText(lFile)) { name = Path.GetFileName(path) } as T;
 				}
 			}
 			return null;

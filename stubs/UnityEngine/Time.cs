@@ -7,7 +7,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float time { get { return (float)PlayerLoop.s_Time; } }
-		public static float unscaledTime { get { return (float)PlayerLoop.s_RealTime; } }
 		// The sum of the frames' unscaled delta times, so runs repeat exactly.
 		public static float realtimeSinceStartup { get { return (float)PlayerLoop.s_RealTime; } }
 		public static float timeScale { get; set; } = 1f;
