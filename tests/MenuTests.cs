@@ -11,9 +11,6 @@ using Xunit;
 
 public class MenuTests : SceneTest
 {
-	static List<string> s_Logs = new List<string>();
-	static MenuTests() { Application.logMessageReceived += (pText, pStack, pType) => s_Logs.Add(pText); }
-
 	GameObject m_UI;
 	MainMenuScreen m_Menu;
 	User m_User;
@@ -22,8 +19,6 @@ public class MenuTests : SceneTest
 	Message m_Box;
 	UILabel m_Toast;
 	string m_Config = Path.GetTempFileName();
-
-	static T Add<T>(string pName, Component pParent = null) where T : Component { return Go(pName, pParent).AddComponent<T>(); }
 
 	static GameObject Go(string pName, Component pParent)
 	{
@@ -43,12 +38,7 @@ public class MenuTests : SceneTest
 		}
 	}
 
-	static object Get(object pTarget, string pField)
-	{
-		return pTarget.GetType().GetField(pField, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pTarget);
-	}
-
-	static int Count(string pText) { return s_Logs.FindAll(l => l.Contains(pText)).Count; }
+	int Count(string pText) { return m_Logs.FindAll(l => l.Contains(pText)).Count; }
 
 	void Config(string pJson)
 	{
@@ -64,7 +54,6 @@ public class MenuTests : SceneTest
 	// The main menu with every manager and screen it calls, no message types known; its Start runs on the first frame.
 	public MenuTests()
 	{
-		s_Logs.Clear();
 		Time.timeScale = 1f;
 		m_UI = Go("UI", null);
 		m_UI.AddComponent<UI>();
@@ -131,20 +120,20 @@ public class MenuTests : SceneTest
 		Assert.True(m_Menu.m_watchVideoIconMysteryBox.activeSelf);
 		foreach (string lType in new[] { "DailyReward", "CanAfford", "UpdateAvailable", "NewContent", "StarterPackPromo", "NotificationsUpsell", "MainMenuInterstitial", "NewRecipeAvailable", "HuntStarted", "CraftingTutorial" })
 		{
-			Assert.Contains("[MessageManager] Unknown messageType: " + lType, s_Logs);
+			Assert.Contains("[MessageManager] Unknown messageType: " + lType, m_Logs);
 		}
 		Assert.Equal(1, Count("messageType: DailyReward"));
-		Assert.Equal(2, ((Array)Get(m_Menu, "giftBoxBadges")).Length);
+		Assert.Equal(2, Get<Array>(m_Menu, "giftBoxBadges").Length);
 		Assert.True(m_Menu.m_MainContent.activeSelf);
 		Assert.Equal("42", m_Menu.m_ScoreTextMesh.text);
 		Assert.True(m_Menu.m_ScoreTextMesh.transform.parent.gameObject.activeSelf);
 		Assert.Equal("Frontend", m_Cuts.CurrentCutscene);
 
 		BulletinManager.Instance.giftList.Add("c");
-		((Action)Get(BulletinManager.Instance, "OnBulletinsLoaded"))();
-		Assert.Equal(3, ((Array)Get(m_Menu, "giftBoxBadges")).Length);
+		Get<Action>(BulletinManager.Instance, "OnBulletinsLoaded")();
+		Assert.Equal(3, Get<Array>(m_Menu, "giftBoxBadges").Length);
 		m_Menu.HideMenu();
-		Assert.Null(Get(BulletinManager.Instance, "OnBulletinsLoaded"));
+		Assert.Null(Get<Action>(BulletinManager.Instance, "OnBulletinsLoaded"));
 	}
 
 	[Fact]
@@ -170,7 +159,7 @@ public class MenuTests : SceneTest
 		ShowMenu();
 		RunFrames(1, 0.1f);
 		Assert.True(m_Menu.m_FacebookLogin.activeSelf);
-		Assert.Equal("Server Change", ((UILabel)Get(m_Box, "m_TitleLabel")).text);
+		Assert.Equal("Server Change", Get<UILabel>(m_Box, "m_TitleLabel").text);
 		Assert.Same(m_Box, UIScreen.TopScreen);
 		m_User.CloudActionRequired = FFCloudUser.eCloudActionRequired.eDownload;
 		RunFrames(1, 0.1f);
@@ -237,14 +226,14 @@ public class MenuTests : SceneTest
 		ShowMenu();
 		m_Ads.m_Result = BrivaRo.Adverts.AdvertDisplayResult.Failed;
 		m_Menu.ShowVideoAd();
-		Assert.StartsWith("No video", ((UILabel)Get(m_Box, "m_BodyLabel")).text);
+		Assert.StartsWith("No video", Get<UILabel>(m_Box, "m_BodyLabel").text);
 		Assert.True(m_Menu.m_watchVideo.activeSelf);
 		m_Ads.m_Result = BrivaRo.Adverts.AdvertDisplayResult.Success;
 		m_Menu.ShowVideoAd();
 		int lBoxes;
 		m_User.GetSetting("MysteryBoxCount_Tier0", out lBoxes);
 		Assert.Equal(1, lBoxes);
-		Assert.Contains("[Metrics] DailyVideoAd {Count:1}", s_Logs);
+		Assert.Contains("[Metrics] DailyVideoAd {Count:1}", m_Logs);
 		Assert.False(m_Menu.m_watchVideo.activeSelf);
 	}
 
@@ -258,8 +247,8 @@ public class MenuTests : SceneTest
 		Fields(lCharacter, f => Go(f, lCharacter), "m_OutfitPage", "m_TrolleyPage", "m_BoostPage");
 		m_Menu.ChangeTrolleyCallback();
 		Assert.True(lCharacter.IsScreenActive);
-		Assert.True(((GameObject)Get(lCharacter, "m_TrolleyPage")).activeSelf);
-		Assert.False(((GameObject)Get(lCharacter, "m_OutfitPage")).activeSelf);
+		Assert.True(Get<GameObject>(lCharacter, "m_TrolleyPage").activeSelf);
+		Assert.False(Get<GameObject>(lCharacter, "m_OutfitPage").activeSelf);
 		m_Menu.ShowSettingsScreen();
 		m_Menu.ShowFacebookLogin();
 		m_Menu.OpenDoublerPromoWindow();
@@ -268,15 +257,15 @@ public class MenuTests : SceneTest
 		m_Menu.OpenFriendsLeaderboardCallback();
 		m_Menu.CraftingCallback();
 		m_Menu.OpenHardDiscountPopup();
-		Assert.True(((UIScreen)Get(m_Menu, "m_HardDiscountPopup")).IsScreenActive);
+		Assert.True(Get<UIScreen>(m_Menu, "m_HardDiscountPopup").IsScreenActive);
 		foreach (UIScreen lScreen in new UIScreen[] { SettingsScreen.Instance, FacebookUpsellPopup.Instance, DoubleCoinsPromoPopup.Instance, GoalsMenu.Instance, DoubleGemsPopup.Instance, FriendsLeaderboard.Instance, CraftingPage.Instance })
 		{
 			Assert.True(lScreen.IsScreenActive);
 		}
 		m_Menu.SetOutfitPromoVisible(false);
-		Assert.False(((GameObject)Get(m_Menu, "m_OutfitTimerTile")).activeSelf);
+		Assert.False(Get<GameObject>(m_Menu, "m_OutfitTimerTile").activeSelf);
 		m_Menu.SendMessage("BackButton", null);
-		Assert.Contains("Application.Quit", s_Logs);
+		Assert.Contains("Application.Quit", m_Logs);
 	}
 
 	[Fact]
@@ -333,8 +322,8 @@ public class MenuTests : SceneTest
 		StoreManager.Instance.PurchasesPay = true;
 		lPack.PurchaseProduct();
 		Assert.False(lPack.IsScreenActive);
-		Assert.Contains("[Metrics] Purchase {Pack:Santa}", s_Logs);
-		Assert.False(((GameObject)Get(m_Menu, "m_DoubleCoinTimerTile")).activeSelf);
+		Assert.Contains("[Metrics] Purchase {Pack:Santa}", m_Logs);
+		Assert.False(Get<GameObject>(m_Menu, "m_DoubleCoinTimerTile").activeSelf);
 		Assert.Equal("Santa", CharacterManager.Instance.CurrentOutfit);
 		m_User.AddPurchase("StarterPack");
 		Assert.False(lPack.ShouldShowNotification());

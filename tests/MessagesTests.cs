@@ -31,20 +31,13 @@ public class MessagesTests : SceneTest
 		public string MessageManagerSpaceName { get { return "Menu"; } }
 	}
 
-	static List<string> m_Logs = new List<string>();
 	GameObject m_UI;
 	User m_User;
 	MessageManager m_Mgr;
 	Probe m_A, m_B;
 
-	static MessagesTests()
-	{
-		Application.logMessageReceived += (pText, pStack, pType) => m_Logs.Add(pText);
-	}
-
 	public MessagesTests()
 	{
-		m_Logs.Clear();
 		RateThisApp.HasRated = false;
 		m_UI = new GameObject("UI");
 		m_UI.AddComponent<UI>();

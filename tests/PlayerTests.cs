@@ -8,26 +8,10 @@ using Xunit;
 public class PlayerTests : SceneTest
 {
 	const BindingFlags k_Private = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-	readonly List<string> m_Errors = new List<string>();
 
 	public PlayerTests()
 	{
 		typeof(StaticTrackServiceProvider).GetField("m_Instance", k_Private).SetValue(null, null);
-		Application.logMessageReceived += OnLog;
-	}
-
-	public override void Dispose() { Application.logMessageReceived -= OnLog; base.Dispose(); }
-	void OnLog(string pText, string pStack, LogType pType) { if (pType == LogType.Error) m_Errors.Add(pText); }
-
-	// Adds T to a new object, sets its serialized fields (name, value pairs), then activates it.
-	static T Make<T>(params object[] pFields) where T : Component
-	{
-		var lObject = new GameObject(typeof(T).Name);
-		lObject.SetActive(false);
-		T lComponent = lObject.AddComponent<T>();
-		for (int i = 0; i < pFields.Length; i += 2) Set(lComponent, (string)pFields[i], pFields[i + 1]);
-		lObject.SetActive(true);
-		return lComponent;
 	}
 
 	static T At<T>(T pComponent, float pX, float pY, float pZ) where T : Component { pComponent.transform.position = new Vector3(pX, pY, pZ); return pComponent; }
@@ -35,7 +19,7 @@ public class PlayerTests : SceneTest
 	// The kart at z with Hugo and his floor shadow on it; his collision front is 1 ahead of him.
 	static HugoController Hugo(float pZ)
 	{
-		var lHugo = Make<HugoController>();
+		var lHugo = Make<HugoController>(null);
 		(lHugo.m_HugoTransform = new GameObject("Hugo").transform).SetParent(lHugo.transform);
 		(lHugo.m_FloorTransform = new GameObject("Floor").transform).SetParent(lHugo.transform);
 		return At(lHugo, 0, 0, pZ);
@@ -50,11 +34,10 @@ public class PlayerTests : SceneTest
 
 	static AudioClip Clip() { return new AudioClip { length = 1 }; }
 	static AudioSource Source() { return new GameObject().AddComponent<AudioSource>(); }
-	static AudioPoolRandomClip Clips(AudioClip pClip) { return Make<AudioPoolRandomClip>("m_Clips", new[] { new AudioPoolClip { m_Clip = pClip, m_Volume = 0.5f } }); }
-	static TrackParticleMgr Particles() { return Make<TrackParticleMgr>("m_ParticlePrefabs", new[] { new GameObject("Fx").AddComponent<ParticleSystem>() }); }
-	static ParticleSystem Pooled(TrackParticleMgr pMgr, int pIndex) { return ((Dictionary<string, ParticleSystem[]>)typeof(TrackParticleMgr).GetField("m_Pools", k_Private).GetValue(pMgr))["Fx"][pIndex]; }
+	static AudioPoolRandomClip Clips(AudioClip pClip) { return Make<AudioPoolRandomClip>(null, "m_Clips", new[] { new AudioPoolClip { m_Clip = pClip, m_Volume = 0.5f } }); }
+	static TrackParticleMgr Particles() { return Make<TrackParticleMgr>(null, "m_ParticlePrefabs", new[] { new GameObject("Fx").AddComponent<ParticleSystem>() }); }
+	static ParticleSystem Pooled(TrackParticleMgr pMgr, int pIndex) { return Get<Dictionary<string, ParticleSystem[]>>(pMgr, "m_Pools")["Fx"][pIndex]; }
 	static bool Playing(AudioPoolManager pPool) { return pPool.GetComponent<AudioSource>().isPlaying; }
-	static void Near(Vector3 pExpected, Vector3 pActual) { Assert.True(Vector3.Distance(pExpected, pActual) < 0.01f); }
 	static void Invalid(object pTarget, string pField, object pValue)
 	{
 		Set(pTarget, pField, pValue);
@@ -64,7 +47,7 @@ public class PlayerTests : SceneTest
 	[Fact]
 	public void AnimatedTrackObstacle_FreezesClipByHugoDistanceOnceTrackIsReady()
 	{
-		var lGame = Make<GameController>();
+		var lGame = Make<GameController>(null);
 		var lHugo = Hugo(89);
 		lHugo.TargetVelocity = 25;
 		var lAnim = Anim("Swing", "Idle");
@@ -72,7 +55,7 @@ public class PlayerTests : SceneTest
 		int lFired = 0;
 		var lEvent = new UnityEvent();
 		lEvent.AddListener(() => lFired++);
-		var lObstacle = At(Make<AnimatedTrackObstacle>("m_TargetAnimation", lAnim, "m_ClipName", "Swing", "m_IdleAnimToggle", true,
+		var lObstacle = At(Make<AnimatedTrackObstacle>(null, "m_TargetAnimation", lAnim, "m_ClipName", "Swing", "m_IdleAnimToggle", true,
 			"m_ClipIntersectHugoTime", 0.5f, "m_AnimationEvents", new[] { new EventTimelines.EventData { m_Time = 0.4f, m_Event = lEvent } }), 0, 0, 100);
 		RunFrames(1, 0.02f);
 		Assert.False(lAnim.isPlaying);
@@ -94,14 +77,14 @@ public class PlayerTests : SceneTest
 	[Fact]
 	public void AudioPoolClipTriggerAndSFXProxy_PlayOnSourceOrAs2D()
 	{
-		var lPool = Make<AudioPoolManager>();
+		var lPool = Make<AudioPoolManager>(null);
 		var lClip = Clip();
 		var lClips = Clips(lClip);
 		var lSource = Source();
-		Make<AudioPoolClipTrigger>("m_AudioPool", lClips, "m_AudioSource", lSource).Play();
+		Make<AudioPoolClipTrigger>(null, "m_AudioPool", lClips, "m_AudioSource", lSource).Play();
 		Assert.True(lSource.isPlaying && lSource.clip == lClip && lSource.volume == 0.5f);
 		var lMgr = Particles();
-		Make<TrackParticlesSFXProxy>("m_AudioClips", lClips, "m_TrackParticleName", "Fx").Play();
+		Make<TrackParticlesSFXProxy>(null, "m_AudioClips", lClips, "m_TrackParticleName", "Fx").Play();
 		Assert.True(Pooled(lMgr, 0).isPlaying && Playing(lPool) && lPool.GetComponent<AudioSource>().clip == lClip);
 	}
 
@@ -109,7 +92,7 @@ public class PlayerTests : SceneTest
 	public void AudioTrigger_PlaysOnFlaggedEventsAndValidates()
 	{
 		var lSource = Source();
-		var lTrigger = Make<AudioTrigger>("m_AudioSource", lSource, "m_RandomSFX", new[] { Clip() }, "m_PlayEvents", 2);
+		var lTrigger = Make<AudioTrigger>(null, "m_AudioSource", lSource, "m_RandomSFX", new[] { Clip() }, "m_PlayEvents", 2);
 		lTrigger.SendMessage("OnTriggerEnter", (Collider)null);
 		Assert.False(lSource.isPlaying);
 		lTrigger.SendMessage("OnCollisionEnter", new Collision());
@@ -124,7 +107,7 @@ public class PlayerTests : SceneTest
 	{
 		var lHugo = Hugo(0);
 		var lAnim = Anim("Trolley_Cycle", "Trolley_RightCycle_In", "Trolley_RightCycle", "Trolley_RightCycle_Out", "Trolley_LeftCycle_In", "Trolley_LeftCycle");
-		var lCroco = At(Make<CrocoTrolleyHandler>("m_CrocoAnimation", lAnim), 0, 0, 50);
+		var lCroco = At(Make<CrocoTrolleyHandler>(null, "m_CrocoAnimation", lAnim), 0, 0, 50);
 		RunFrames(1, 0.1f);
 		Assert.True(lAnim.IsPlaying("Trolley_Cycle"));
 		At(lHugo, 1.5f, 0, 30);
@@ -144,9 +127,9 @@ public class PlayerTests : SceneTest
 	public void CutsceneCharacterAndLookAtHugo_FollowAndAim()
 	{
 		var lHugo = Hugo(0);
-		At(Make<CutsceneCharacter>(), 3, 0, 7);
-		var lLook = At(Make<LookAtHugo>(), 3, 0, 20);
-		var lLate = At(Make<LookAtHugoLateUpdate>("y", false), 0, 5, 0);
+		At(Make<CutsceneCharacter>(null), 3, 0, 7);
+		var lLook = At(Make<LookAtHugo>(null), 3, 0, 20);
+		var lLate = At(Make<LookAtHugoLateUpdate>(null, "y", false), 0, 5, 0);
 		RunFrames(1, 0.02f);
 		Near(new Vector3(3, 0, 7), lHugo.m_HugoTransform.position);
 		Near(new Vector3(0, 0, -1), lLook.transform.rotation * Vector3.forward);
@@ -156,7 +139,7 @@ public class PlayerTests : SceneTest
 	[Fact]
 	public void IntroController_TurnsGatesRestoresThemAndScrollsMaterials()
 	{
-		var lPool = Make<AudioPoolManager>();
+		var lPool = Make<AudioPoolManager>(null);
 		Type lDoorType = typeof(IntroController).GetNestedType("Door", k_Private);
 		Array lDoors = Array.CreateInstance(lDoorType, 2);
 		var lGate = new GameObject().transform;
@@ -172,7 +155,7 @@ public class PlayerTests : SceneTest
 		// Flat end tangents: 0.25 gives 0.15625 (14.06 of 90 degrees, turned back from 10), 0.6 gives 0.648.
 		var lEase = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
 		Material[] lMaterials = { new Material(), new Material() };
-		var lIntro = Make<IntroController>("m_Doors", lDoors, "m_RotationAnimation", lEase, "m_DoorMaterials", lMaterials,
+		var lIntro = Make<IntroController>(null, "m_Doors", lDoors, "m_RotationAnimation", lEase, "m_DoorMaterials", lMaterials,
 			"m_DoorMaterialProgressCurve", lEase, "m_SfxClips", Clips(Clip()));
 		lIntro.Animate(true);
 		RunFrames(1, 0.25f);
@@ -189,8 +172,8 @@ public class PlayerTests : SceneTest
 	public void ScreenShakeTrigger_ShakesOnlyAheadAndInRange()
 	{
 		Hugo(0);
-		var lCamera = Make<CameraController>().transform;
-		var lShake = At(Make<ScreenShakeTrigger>(), 0, 0, -5);
+		var lCamera = Make<CameraController>(null).transform;
+		var lShake = At(Make<ScreenShakeTrigger>(null), 0, 0, -5);
 		lShake.Shake();
 		RunFrames(1, 0.1f);
 		Near(Vector3.zero, lCamera.position);
@@ -205,9 +188,9 @@ public class PlayerTests : SceneTest
 	[Fact]
 	public void SlidingDoor_OpensOnTriggerWithSoundAndResets()
 	{
-		var lPool = Make<AudioPoolManager>();
+		var lPool = Make<AudioPoolManager>(null);
 		Transform lTop = new GameObject().transform, lBottom = new GameObject().transform;
-		var lDoor = Make<SlidingDoor>("sfx", Clip(), "anim", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)), "top", lTop, "bottom", lBottom);
+		var lDoor = Make<SlidingDoor>(null, "sfx", Clip(), "anim", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)), "top", lTop, "bottom", lBottom);
 		RunFrames(1, 0.5f);
 		Assert.Equal(0, lTop.localPosition.y);
 		lDoor.SendMessage("OnTriggerEnter", (Collider)null);
@@ -221,7 +204,7 @@ public class PlayerTests : SceneTest
 	[Fact]
 	public void StaticTrackServiceProvider_FindsManagersAndLogsMissingOnes()
 	{
-		var lGame = Make<GameController>();
+		var lGame = Make<GameController>(null);
 		var lHugo = Hugo(0);
 		var lParticles = Particles();
 		var lProvider = StaticTrackServiceProvider.Get();
@@ -237,7 +220,7 @@ public class PlayerTests : SceneTest
 		lAnim.Play();
 		var lModifier = new GameObject().transform;
 		lModifier.localScale = new Vector3(1, 2, 1);
-		var lTrigger = Make<TrackAnimationTrigger>("m_TrackAnimationObject", lAnim.gameObject, "m_AnimationModfierObject", lModifier.gameObject);
+		var lTrigger = Make<TrackAnimationTrigger>(null, "m_TrackAnimationObject", lAnim.gameObject, "m_AnimationModfierObject", lModifier.gameObject);
 		Assert.False(lAnim.isPlaying);
 		UnityEngine.Random.InitState(1);
 		var lScales = new HashSet<Vector3>();
@@ -256,7 +239,7 @@ public class PlayerTests : SceneTest
 		var lAnim = Anim("Idle", "Fly");
 		var lParticles = new GameObject().AddComponent<ParticleSystem>();
 		var lSource = Source();
-		var lBirds = At(Make<TrackBirds>("m_TargetAnimation", lAnim, "m_LoopingAnimation", "Idle", "m_FlyAnimation", "Fly", "m_Particles", lParticles,
+		var lBirds = At(Make<TrackBirds>(null, "m_TargetAnimation", lAnim, "m_LoopingAnimation", "Idle", "m_FlyAnimation", "Fly", "m_Particles", lParticles,
 			"m_Audio", Clips(Clip()), "m_AudioSource", lSource, "m_TriggerDistance", 10f), 0, 0, 30);
 		RunFrames(1, 0.02f);
 		Assert.True(lAnim.IsPlaying("Idle"));
@@ -272,7 +255,7 @@ public class PlayerTests : SceneTest
 	public void TrackParticlesProxy_PlaysNamedEffectInWorldOrOnTransform()
 	{
 		var lMgr = Particles();
-		var lProxy = Make<TrackParticlesProxy>("m_TrackParticleName", "Fx", "m_PlayInWorldSpace", true, "m_PlayEvents", 1 | 4);
+		var lProxy = Make<TrackParticlesProxy>(null, "m_TrackParticleName", "Fx", "m_PlayInWorldSpace", true, "m_PlayEvents", 1 | 4);
 		Assert.True(Pooled(lMgr, 0).isPlaying);
 		At(lProxy, 1, 2, 3).SendMessage("OnCollisionEnter", new Collision());
 		Near(new Vector3(1, 2, 3), Pooled(lMgr, 1).transform.position);

@@ -19,7 +19,6 @@ public class StoreTests : SceneTest
 {'Name':'CraftingStarterPack','ItemId':'CSP','Costs':[{'Type':'GemPackage','decryptedGems':100}],'Rewards':[{'Type':'CraftableSpecificRewardPackage','Parts':[{'CraftableName':'Wheel','Count':2},{'CraftableName':'Engine','Count':1}]}]},
 {'Name':'Crate','ItemId':'Crate','Costs':[{'Type':'InAppPurchaseCost','PriceLabel':'$1.99'}],'Rewards':[{'Type':'CraftableRewardPackage','Parts':[{'Rarity':'Rare','RewardCount':3},{'Rarity':'Shiny','RewardCount':1},{'Rarity':'Common','RewardCount':2}]}]}]}]".Replace('\'', '"');
 
-	static List<string> m_Logs = new List<string>();
 	static string s_File = Path.GetTempFileName();
 	UI m_UI;
 	User m_User;
@@ -30,56 +29,25 @@ public class StoreTests : SceneTest
 	static StoreTests()
 	{
 		File.WriteAllText(s_File, Data);
-		Application.logMessageReceived += (pText, pStack, pType) => m_Logs.Add(pText);
 	}
 
 	public StoreTests()
 	{
-		m_Logs.Clear();
 		m_UI = Add<UI>("UI");
 		m_User = Add<User>("User");
 		Add<LocalisationManager>("Loc");
 		Add<FacebookReward>("Fb");
-		m_Store = Build<StoreManager>("Store", "m_StoreDataFile", s_File);
+		m_Store = Make<StoreManager>("Store", "m_StoreDataFile", s_File);
 		m_Message = Screen<Message>("Message", "m_TitleLabel", Add<UILabel>("T"), "m_BodyLabel", Add<UILabel>("B"), "m_OkButton", new GameObject(), "m_YesButton", new GameObject(), "m_NoButton", new GameObject());
 		m_Messages = Add<MessageManager>("Messages");
 		m_Messages.MessagePriorities = new[] { "StarterPackPromo", "CraftingComplete" }.Select(n => new MessageManager.MessageTypeData { typeName = n }).ToList();
-	}
-
-	static T Add<T>(string pName, Component pParent = null) where T : Component
-	{
-		GameObject lObject = new GameObject(pName);
-		lObject.transform.parent = pParent ? pParent.transform : null;
-		return lObject.AddComponent<T>();
-	}
-
-	// Adds T on an inactive object, sets its fields, then activates it.
-	static T Build<T>(string pName, params object[] pFields) where T : Component
-	{
-		GameObject lObject = new GameObject(pName);
-		lObject.SetActive(false);
-		T lComponent = lObject.AddComponent<T>();
-		for (int i = 0; i < pFields.Length; i += 2)
-			Set(lComponent, (string)pFields[i], pFields[i + 1]);
-		lObject.SetActive(true);
-		return lComponent;
 	}
 
 	// A screen with its hidden panel pPanel under the UI root.
 	T Screen<T>(string pPanel, params object[] pFields) where T : UIScreen
 	{
 		Add<UIPanel>(pPanel, m_UI).gameObject.SetActive(false);
-		return Build<T>(pPanel + "Screen", pFields);
-	}
-
-	static T Get<T>(object pTarget, string pField)
-	{
-		for (Type lType = pTarget.GetType(); ; lType = lType.BaseType)
-		{
-			var lField = lType.GetField(pField, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-			if (lField != null)
-				return (T)lField.GetValue(pTarget);
-		}
+		return Make<T>(pPanel + "Screen", pFields);
 	}
 
 	static string Text(object pTarget, string pField) => Get<UILabel>(pTarget, pField).text;
@@ -210,23 +178,23 @@ public class StoreTests : SceneTest
 
 	HugoCraftingManager Crafting(params DateTime[] pPending)
 	{
-		return Build<HugoCraftingManager>("Crafting", "m_Craftables", new List<Craftable> { new Craftable { Name = "Wheel" }, new Craftable { Name = "Engine" } },
+		return Make<HugoCraftingManager>("Crafting", "m_Craftables", new List<Craftable> { new Craftable { Name = "Wheel" }, new Craftable { Name = "Engine" } },
 			"m_PendingCrafts", pPending.Select(t => new HugoCraftingManager.PendingCraft { EndTime = t }).ToList());
 	}
 
-	static PriceRewardLabel SoftPrice() => Build<PriceRewardLabel>("Soft", "m_Label", Add<UILabel>("Amount"), "m_Icon", Add<UISprite>("Currency"));
+	static PriceRewardLabel SoftPrice() => Make<PriceRewardLabel>("Soft", "m_Label", Add<UILabel>("Amount"), "m_Icon", Add<UISprite>("Currency"));
 
 	HugoCraftingStoreTile StoreTile()
 	{
 		Crafting();
 		UILabel lName = Add<UILabel>("Name"), lCount = Add<UILabel>("Count");
-		HugoCraftableTile lTile = Build<HugoCraftableTile>("Craftable", "m_NameLabel", lName, "m_CountLabel", lCount);
+		HugoCraftableTile lTile = Make<HugoCraftableTile>("Craftable", "m_NameLabel", lName, "m_CountLabel", lCount);
 		lName.transform.parent = lTile.transform;
 		lCount.transform.parent = lTile.transform;
-		CraftingTileRegular lRegular = Build<CraftingTileRegular>("Regular", "m_Table", Add<UITable>("Table"), "m_LabelTemplate", Add<UILabel>("Row").gameObject, "m_NameLabel", Add<UILabel>("Name"),
+		CraftingTileRegular lRegular = Make<CraftingTileRegular>("Regular", "m_Table", Add<UITable>("Table"), "m_LabelTemplate", Add<UILabel>("Row").gameObject, "m_NameLabel", Add<UILabel>("Name"),
 			"m_Sprite", Add<UISprite>("Sprite"), "m_Widget", Add<UIWidget>("W"), "m_IapLabel", Add<UILabel>("Iap"), "m_IapGroup", new GameObject("IapGroup"), "m_SoftPrice", SoftPrice());
-		CraftingTileStarterPack lStarter = Build<CraftingTileStarterPack>("Starter", "m_Grid", Add<UIGrid>("Grid"), "m_TileTemplate", lTile, "m_NameLabel", Add<UILabel>("Name"), "m_PriceLabel", SoftPrice());
-		return Build<HugoCraftingStoreTile>("StoreTile", "m_RegularLayout", lRegular, "m_StarterPackLayout", lStarter);
+		CraftingTileStarterPack lStarter = Make<CraftingTileStarterPack>("Starter", "m_Grid", Add<UIGrid>("Grid"), "m_TileTemplate", lTile, "m_NameLabel", Add<UILabel>("Name"), "m_PriceLabel", SoftPrice());
+		return Make<HugoCraftingStoreTile>("StoreTile", "m_RegularLayout", lRegular, "m_StarterPackLayout", lStarter);
 	}
 
 	[Fact]
@@ -277,7 +245,7 @@ public class StoreTests : SceneTest
 
 	static bool Shown(CraftingMenuTimer pTimer) => Get<GameObject>(pTimer, "m_ToggleRoot").activeSelf;
 
-	CraftingMenuTimer Timer() => Build<CraftingMenuTimer>("Timer", "m_ToggleRoot", new GameObject("Toggle"), "m_TimerLabel", Add<UILabel>("Time"));
+	CraftingMenuTimer Timer() => Make<CraftingMenuTimer>("Timer", "m_ToggleRoot", new GameObject("Toggle"), "m_TimerLabel", Add<UILabel>("Time"));
 
 	[Fact]
 	public void CraftTimerCountsDownWhileEnabledThenShowsCollectAndRaisesTheMessage()

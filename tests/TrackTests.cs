@@ -8,29 +8,12 @@ using Xunit;
 public class TrackTests : SceneTest
 {
 	static readonly Color k_White = new Color(1, 1, 1, 1), k_Blue = new Color(0, 0, 1, 1), k_Red = new Color(1, 0, 0, 1);
-	readonly List<string> m_Errors = new List<string>();
 
 	public TrackTests()
 	{
 		typeof(StaticTrackServiceProvider).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		Application.logMessageReceived += OnLog;
 	}
 
-	public override void Dispose() { Application.logMessageReceived -= OnLog; base.Dispose(); }
-	void OnLog(string pText, string pStack, LogType pType) { if (pType == LogType.Error) m_Errors.Add(pText); }
-
-	// Adds T to a new inactive object, sets its serialized fields (name, value pairs), then activates it.
-	static T Make<T>(params object[] pFields) where T : Component
-	{
-		GameObject lObject = new GameObject(typeof(T).Name);
-		lObject.SetActive(false);
-		T lComponent = lObject.AddComponent<T>();
-		for (int i = 0; i < pFields.Length; i += 2) Set(lComponent, (string)pFields[i], pFields[i + 1]);
-		lObject.SetActive(true);
-		return lComponent;
-	}
-
-	static void Near(Vector3 pExpected, Vector3 pActual) { Assert.True(Vector3.Distance(pExpected, pActual) < 0.01f, pExpected + " != " + pActual); }
 	static Transform At(float pZ) { Transform lT = new GameObject("At").transform; lT.position = new Vector3(0, 0, pZ); return lT; }
 
 	static Collider Collider(string pTag)
@@ -43,7 +26,7 @@ public class TrackTests : SceneTest
 	// The kart with its collision front at z (Hugo rides 1 behind it).
 	static HugoController Hugo(float pZ, float pVelocity = 20f)
 	{
-		HugoController lHugo = Make<HugoController>();
+		HugoController lHugo = Make<HugoController>(null);
 		lHugo.m_HugoTransform = new GameObject("Hugo").transform;
 		lHugo.m_HugoTransform.SetParent(lHugo.transform);
 		lHugo.CurrentVelocity = pVelocity;
@@ -53,7 +36,7 @@ public class TrackTests : SceneTest
 
 	static ParticleSystem Pooled(TrackParticleMgr pMgr, string pName)
 	{
-		return ((Dictionary<string, ParticleSystem[]>)typeof(TrackParticleMgr).GetField("m_Pools", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pMgr))[pName][0];
+		return Get<Dictionary<string, ParticleSystem[]>>(pMgr, "m_Pools")[pName][0];
 	}
 
 	static BossWalkerController Walker(float pSpeed, List<BossWalkerController> pFinished)
@@ -106,12 +89,12 @@ public class TrackTests : SceneTest
 	public void DirtMound_OnTrackBreakingRestartsPanelCompletesAchievementAndCountsMission()
 	{
 		UIPanel lPanel = new GameObject("DirtPanel").AddComponent<UIPanel>();
-		lPanel.transform.SetParent(Make<UI>().transform);
-		FFAchievementManager lAchievements = Make<FFAchievementManager>();
+		lPanel.transform.SetParent(Make<UI>(null).transform);
+		FFAchievementManager lAchievements = Make<FFAchievementManager>(null);
 		Mission lDirt = new Mission { m_ObjectiveType = Mission.EObjectiveType.k_dirt };
-		Make<MissionManager>().m_CurrentMissions.Add(lDirt);
+		Make<MissionManager>(null).m_CurrentMissions.Add(lDirt);
 
-		BreakableObjectModel lModel = Make<DirtMound>("panelName", "DirtPanel").GetComponent<BreakableObjectModel>();
+		BreakableObjectModel lModel = Make<DirtMound>(null, "panelName", "DirtPanel").GetComponent<BreakableObjectModel>();
 		lModel.trackObjectCollision = lModel.gameObject.AddComponent<BreakableObjectCollision>();
 		lPanel.gameObject.SetActive(false);
 		lModel.ApplyToTrack();
@@ -131,7 +114,7 @@ public class TrackTests : SceneTest
 
 	static DynamiteExplosionEffect Dynamite(out TrackObjectModel pModel, out GameObject pMesh)
 	{
-		DynamiteExplosionEffect lDynamite = Make<DynamiteExplosionEffect>("dynamiteMesh", pMesh = new GameObject("Mesh"), "explosionTransform", At(21),
+		DynamiteExplosionEffect lDynamite = Make<DynamiteExplosionEffect>(null, "dynamiteMesh", pMesh = new GameObject("Mesh"), "explosionTransform", At(21),
 			"explosionParticles", "Boom", "fuseTransform", At(22), "fuseParticles", "Fuse");
 		lDynamite.transform.position = new Vector3(0, 0, 20);
 		pModel = lDynamite.GetComponent<TrackObjectModel>();
@@ -141,7 +124,7 @@ public class TrackTests : SceneTest
 
 	static TrackParticleMgr Particles()
 	{
-		return Make<TrackParticleMgr>("m_ParticlePrefabs", new[] { new GameObject("Boom").AddComponent<ParticleSystem>(), new GameObject("Fuse").AddComponent<ParticleSystem>() }, "m_PoolSize", 1);
+		return Make<TrackParticleMgr>(null, "m_ParticlePrefabs", new[] { new GameObject("Boom").AddComponent<ParticleSystem>(), new GameObject("Fuse").AddComponent<ParticleSystem>() }, "m_PoolSize", 1);
 	}
 
 	[Fact]
@@ -182,7 +165,7 @@ public class TrackTests : SceneTest
 	[Fact]
 	public void DynamiteExplosionEffect_ValidationRejectsMissingTransformsExplosionAndUnknownNames()
 	{
-		Make<GameController>();
+		Make<GameController>(null);
 		Hugo(0f);
 		Particles();
 		TrackObjectModel lModel;
@@ -205,7 +188,7 @@ public class TrackTests : SceneTest
 		ResMan.Instance = new ResMan(new ResManSettings());
 		AudioClip lClip = new AudioClip();
 		Resources.Register(ResManSettings.kBossTheme + "/Audio/Ambience", lClip);
-		StartLineModelController lStartLine = Make<AudioSource>().gameObject.AddComponent<StartLineModelController>();
+		StartLineModelController lStartLine = Make<AudioSource>(null).gameObject.AddComponent<StartLineModelController>();
 		lStartLine.m_AmbienceAudio = "Audio/Ambience";
 
 		lStartLine.PlayAmbience(new Context(ResManSettings.kBossTheme));
@@ -225,16 +208,16 @@ public class TrackTests : SceneTest
 	[InlineData(false, null, 0, "Boss Locked", null)]
 	public void StartLineTextController_ShowsBossTextOrTodaysWord(bool pComplete, string pWord, int pProgress, string pBossText, string pWordShown)
 	{
-		Make<LocalisationManager>();
-		LetterPickupManager lLetters = Make<LetterPickupManager>();
+		Make<LocalisationManager>(null);
+		LetterPickupManager lLetters = Make<LetterPickupManager>(null);
 		lLetters.TodayComplete = pComplete;
 		lLetters.CurrentWord = pWord;
 		lLetters.Progress = pProgress;
 		TextMesh lWordText = new GameObject("Word").AddComponent<TextMesh>();
-		DailyWord3DDisplay lDisplay = Make<DailyWord3DDisplay>("m_Text", lWordText);
+		DailyWord3DDisplay lDisplay = Make<DailyWord3DDisplay>(null, "m_Text", lWordText);
 		TextMesh lTitle = new GameObject("Title").AddComponent<TextMesh>();
 		TextMesh lBoss = new GameObject("Boss").AddComponent<TextMesh>();
-		Make<StartLineTextController>("dailyWordDisplay", lDisplay, "wordTitle", lTitle, "bossText", lBoss);
+		Make<StartLineTextController>(null, "dailyWordDisplay", lDisplay, "wordTitle", lTitle, "bossText", lBoss);
 
 		PlayerLoop.RunFrame(0.1f);
 		Assert.Equal(pBossText != null, lBoss.gameObject.activeSelf);
@@ -247,15 +230,15 @@ public class TrackTests : SceneTest
 	public void TrackTint_TriggerBlendsToTheStatesTintAlongTheTrackForRegisteredMaterials()
 	{
 		HugoController lHugo = Hugo(100f);
-		TrackTintMgr lTint = Make<TrackTintMgr>();
-		EffectsManager lEffects = Make<EffectsManager>();
+		TrackTintMgr lTint = Make<TrackTintMgr>(null);
+		EffectsManager lEffects = Make<EffectsManager>(null);
 		lEffects.m_EffectsStates.Add(new EffectsManager.EffectsState { name = "Night", characterTint = k_Blue });
 		Material lMaterial = new Material();
-		TrackTintMaterialUpdater lUpdater = Make<TrackTintMaterialUpdater>("m_Materials", new[] { lMaterial });
+		TrackTintMaterialUpdater lUpdater = Make<TrackTintMaterialUpdater>(null, "m_Materials", new[] { lMaterial });
 		lTint.SetColor(k_White);
 		Assert.Equal(k_White, lMaterial.color);
 
-		TrackTintTransitionTrigger lTrigger = Make<BoxCollider>().gameObject.AddComponent<TrackTintTransitionTrigger>();
+		TrackTintTransitionTrigger lTrigger = Make<BoxCollider>(null).gameObject.AddComponent<TrackTintTransitionTrigger>();
 		lTrigger.gameObject.AddComponent<TriggerRenderTransition>().m_TransitionName = "Night";
 		lTrigger.gameObject.SendMessage("OnTriggerEnter", Collider("Kart"));
 		Assert.Equal(k_White, lMaterial.color);
@@ -276,10 +259,10 @@ public class TrackTests : SceneTest
 	public void TrackTint_TriggerWithoutTransitionNameChangesNothing()
 	{
 		Hugo(100f);
-		TrackTintMgr lTint = Make<TrackTintMgr>();
-		Make<EffectsManager>();
+		TrackTintMgr lTint = Make<TrackTintMgr>(null);
+		Make<EffectsManager>(null);
 		lTint.SetColor(k_White);
-		Make<BoxCollider>().gameObject.AddComponent<TrackTintTransitionTrigger>().gameObject.SendMessage("OnTriggerEnter", Collider("Kart"));
+		Make<BoxCollider>(null).gameObject.AddComponent<TrackTintTransitionTrigger>().gameObject.SendMessage("OnTriggerEnter", Collider("Kart"));
 		PlayerLoop.RunFrame(0.1f);
 		Assert.Equal(k_White, lTint.CurrentTint);
 	}

@@ -5,35 +5,6 @@ using Xunit;
 
 public class UiTests : SceneTest
 {
-	static T Get<T>(object pTarget, string pField)
-	{
-		for (System.Type lType = pTarget.GetType(); ; lType = lType.BaseType)
-		{
-			FieldInfo lField = lType.GetField(pField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (lField != null)
-				return (T)lField.GetValue(pTarget);
-		}
-	}
-
-	static T Add<T>(string pName, Component pParent = null) where T : Component
-	{
-		GameObject lObject = new GameObject(pName);
-		lObject.transform.parent = pParent ? pParent.transform : null;
-		return lObject.AddComponent<T>();
-	}
-
-	// Adds T on an inactive object, sets its fields, then activates it so Awake sees them.
-	static T Build<T>(string pName, params object[] pFields) where T : Component
-	{
-		GameObject lObject = new GameObject(pName);
-		lObject.SetActive(false);
-		T lComponent = lObject.AddComponent<T>();
-		for (int i = 0; i < pFields.Length; i += 2)
-			Set(lComponent, (string)pFields[i], pFields[i + 1]);
-		lObject.SetActive(true);
-		return lComponent;
-	}
-
 	static UI NewUI(params string[] pPanels)
 	{
 		UI lUI = Add<UI>("UI");
@@ -119,7 +90,7 @@ public class UiTests : SceneTest
 		UILabel lScore = Add<UILabel>("Score");
 		UILabel[] lBlurs = { Add<UILabel>("Blur1"), Add<UILabel>("Blur2") };
 		AudioSource lLoop = Add<AudioSource>("Loop");
-		BlurCounter lCounter = Build<BlurCounter>("Counter", "m_PrimaryLabel", lScore, "m_BlurLabels", lBlurs,
+		BlurCounter lCounter = Make<BlurCounter>("Counter", "m_PrimaryLabel", lScore, "m_BlurLabels", lBlurs,
 			"m_AlphaNormal", 1f, "m_AlphaCounting", 0.5f, "m_ScoreCountLoop", lLoop);
 		int lDone = 0;
 		lCounter.CountUp(0, 100, 1f, () => lDone++);
@@ -187,7 +158,7 @@ public class UiTests : SceneTest
 		Add<User>("User").SetSetting("Currency_Coins", 120);
 		UI lUI = NewUI("ShopMain");
 		ShopMain lShop = Add<ShopMain>("Shop", lUI);
-		CoinsContainer lCoins = Build<CoinsContainer>("Coins", "m_coins", Add<UILabel>("CoinsLabel"));
+		CoinsContainer lCoins = Make<CoinsContainer>("Coins", "m_coins", Add<UILabel>("CoinsLabel"));
 		Assert.Equal("120", lCoins.m_coins.text);
 		lCoins.IncrementCoinCount(80);
 		PlayerLoop.RunFrame(1f);
@@ -207,7 +178,7 @@ public class UiTests : SceneTest
 		UILabel lDay = Add<UILabel>("Day"), lWhite = Add<UILabel>("White"), lQuantity = Add<UILabel>("Qty");
 		UISprite lBack = Add<UISprite>("Bg");
 		GameObject lTick = new GameObject("Tick");
-		DailyChallengeTile lTile = Build<DailyChallengeTile>("Tile", "m_DayLabel", lDay, "m_DayLabelWhite", lWhite,
+		DailyChallengeTile lTile = Make<DailyChallengeTile>("Tile", "m_DayLabel", lDay, "m_DayLabelWhite", lWhite,
 			"m_QuantityLabel", lQuantity, "m_BackgroundSprite", lBack, "m_Tick", lTick);
 		RazzleDazzle lSparkle = Add<RazzleDazzle>("Sparkle", lTile);
 		PlayerLoop.RunFrame(0.5f);
@@ -234,7 +205,7 @@ public class UiTests : SceneTest
 		UIGrid lGrid = Add<UIGrid>("Grid");
 		for (int i = 0; i < 5; i++)
 			new GameObject("Orb").transform.parent = lGrid.transform;
-		MissionCard lCard = Build<MissionCard>("Card", "m_AlphaTween", lBase.gameObject.AddComponent<TweenAlpha>(),
+		MissionCard lCard = Make<MissionCard>("Card", "m_AlphaTween", lBase.gameObject.AddComponent<TweenAlpha>(),
 			"m_PositionTween", lBase.gameObject.AddComponent<TweenPosition>(), "m_CardBase", lBase, "m_CardColourSprite", Add<UISprite>("Colour"),
 			"m_RareColour", new Color(0.5f, 0f, 1f, 1f), "m_GoalLabel", Add<UILabel>("Goal"), "m_ProgressLabel", Add<UILabel>("Progress"),
 			"m_Sprite", Add<UISprite>("Icon"), "m_BallGrid", lGrid, "m_ProgressBar", Add<UIWidget>("Bar").gameObject.AddComponent<ClippedProgressBar>(),
@@ -301,7 +272,7 @@ public class UiTests : SceneTest
 		lTarget.parent.position = new Vector3(10f, 0f, 0f);
 		lTarget.localPosition = new Vector3(2f, 0f, 0f);
 		TweenPosition lTween = Add<TweenPosition>("Tween");
-		TweenPositionTransformAnchor lAnchor = Build<TweenPositionTransformAnchor>("Anchor", "m_Tween", lTween, "m_Transform", lTarget,
+		TweenPositionTransformAnchor lAnchor = Make<TweenPositionTransformAnchor>("Anchor", "m_Tween", lTween, "m_Transform", lTarget,
 			"m_SetValueFrom", true, "m_UseLocalPosition", true, "m_Offset", new Vector3(0f, 1f, 0f));
 		PlayerLoop.RunFrame(0.1f);
 		Assert.Equal(new Vector3(2f, 1f, 0f), lTween.from);
@@ -318,7 +289,7 @@ public class UiTests : SceneTest
 		List<string> lEvents = new List<string>();
 		lUI.OnPanelEnabled += p => lEvents.Add("on " + p.name);
 		lUI.OnPanelDisabled += p => lEvents.Add("off " + p.name);
-		Message lMessage = Build<Message>("MessageBox", "m_TitleLabel", Add<UILabel>("T"), "m_BodyLabel", Add<UILabel>("B"),
+		Message lMessage = Make<Message>("MessageBox", "m_TitleLabel", Add<UILabel>("T"), "m_BodyLabel", Add<UILabel>("B"),
 			"m_OkButton", new GameObject("Ok"), "m_YesButton", new GameObject("Yes"), "m_NoButton", new GameObject("No"));
 		string lAnswer = null;
 		Message.Instance.DisplayYesNoMessage("Title", "Body", () => lAnswer = "yes", () => lAnswer = "no", null);

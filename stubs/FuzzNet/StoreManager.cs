@@ -108,8 +108,3 @@ namespace FuzzNetClient.Store.Core
 		}
 	}
 }
-
-// PromoPopup imports it; its only type here, InAppPurchaseCost, is in FuzzNetClient.Store.Core where the tiles see it.
-namespace FuzzNetClient.Store.InAppPurchasing
-{
-}

@@ -3,7 +3,7 @@ namespace ResourceMan
 {
 	public class Context
 	{
-		public readonly string m_Theme;
+		private readonly string m_Theme;
 
 		public Context(string pTheme)
 		{

@@ -1,13 +1,11 @@
-// Stand-in for the Facebook sign-in service: not logged in and no account unless set.
+// Stand-in for the Facebook sign-in service: never logged in; no account unless m_HasAccount is set.
 public class HugoFacebookMgr : SingletonMonoBehaviour<HugoFacebookMgr>
 {
-	public bool m_LoggedIn;
-
 	public bool m_HasAccount;
 
 	public bool IsLoggedIn()
 	{
-		return m_LoggedIn;
+		return false;
 	}
 
 	public bool HasFacebookAccount()
