@@ -11,11 +11,8 @@ public class CutsceneManager : SingletonMonoBehaviour<CutsceneManager>
 
 	public string CurrentCutscene { get; private set; } = string.Empty;
 
-	/// <summary>
-	/// Stops the current cutscene and plays pName from its start; false when no cutscene has that
-	/// name. Every caller passes false for both flags, which change nothing.
-	/// </summary>
-	public bool PlayCutscene(string pName, bool pFlagA, bool pFlagB)
+	// Stops the current cutscene and plays pName from its start; callers pass false, false.
+	public void PlayCutscene(string pName, bool pUnusedA, bool pUnusedB)
 	{
 		StopCutscene();
 		foreach (USSequencer lSequencer in GetComponentsInChildren<USSequencer>(true))
@@ -25,11 +22,9 @@ public class CutsceneManager : SingletonMonoBehaviour<CutsceneManager>
 				m_Sequencer = lSequencer;
 				CurrentCutscene = pName;
 				m_Sequencer.Play();
-				return true;
+				return;
 			}
 		}
-		Debug.LogError("No cutscene named " + pName);
-		return false;
 	}
 
 	public void SetCutsceneTime(float pSeconds)

@@ -27,15 +27,7 @@ public class LocalisationManager : SingletonMonoBehaviour<LocalisationManager>
 	public string GetLocalisation(string pKey, params Parameter[] pParameters)
 	{
 		string lText;
-		if (!m_Strings.TryGetValue(pKey, out lText))
-		{
-			return pKey;
-		}
-		foreach (Parameter lParameter in pParameters)
-		{
-			lText = lText.Replace("{" + lParameter.Name + "}", lParameter.Value);
-		}
-		return lText;
+		return m_Strings.TryGetValue(pKey, out lText) ? lText : pKey;
 	}
 
 	public string GetLocalisation(LocalisationEnum pKey)

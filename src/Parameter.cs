@@ -1,8 +1,6 @@
 /*
- * A value put into a localised text in place of {Name}.
+ * A value for a localised text; callers pass none (an empty array).
  */
 public class Parameter
 {
-	public string Name;
-	public string Value;
 }

@@ -13,10 +13,7 @@ public class TrackParticleNameAttribute : PropertyAttribute
 [AttributeUsage(AttributeTargets.Field)]
 public class EnumFlagsAttribute : PropertyAttribute
 {
-	public Type m_EnumType;
-
 	public EnumFlagsAttribute(Type pEnumType)
 	{
-		m_EnumType = pEnumType;
 	}
 }

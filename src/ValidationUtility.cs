@@ -1,6 +1,6 @@
 /*
  * Setup checks for track objects: a component implements IValidatable and its RunValidation throws
- * a ValidationException, naming the offending GameObject, when its inspector setup is invalid.
+ * a ValidationException when its inspector setup is invalid.
  */
 using System;
 using UnityEngine;
@@ -14,11 +14,8 @@ public static class ValidationUtility
 
 	public class ValidationException : Exception
 	{
-		public GameObject m_Context;
-
 		public ValidationException(string pMessage, GameObject pContext) : base(pMessage)
 		{
-			m_Context = pContext;
 		}
 	}
 }
