@@ -49,11 +49,6 @@ public class User : SingletonMonoBehaviour<User>
 		m_Settings[pKey] = pValue;
 	}
 
-	public void SetSetting(string pKey, int pValue)
-	{
-		m_Settings[pKey] = pValue;
-	}
-
 	public void DeleteKey(string pKey)
 	{
 		m_Settings.Remove(pKey);
