@@ -6,10 +6,20 @@ using UnityEngine;
 public class AnimationManager : MonoBehaviour
 {
 	/// <summary>
-	/// The caller passes null: no clips to add.
+	/// Adds the clips the Animation lacks, so they play by name; null adds none.
 	/// </summary>
 	public void PreLoadAnimation(AnimationClip[] pClips)
 	{
+		if (pClips != null)
+		{
+			foreach (AnimationClip lClip in pClips)
+			{
+				if (this.m_Animation.GetClip(lClip.name) == null)
+				{
+					this.m_Animation.AddClip(lClip, lClip.name);
+				}
+			}
+		}
 	}
 
 	/// <summary>
@@ -25,12 +35,16 @@ public class AnimationManager : MonoBehaviour
 		return this.m_Animation.IsPlaying(pName);
 	}
 
-	/// <summary>
-	/// The caller passes false for pCrossFade.
-	/// </summary>
 	public void PlayAnimation(string pName, bool pCrossFade)
 	{
-		this.m_Animation.Play(pName);
+		if (pCrossFade)
+		{
+			this.m_Animation.CrossFade(pName);
+		}
+		else
+		{
+			this.m_Animation.Play(pName);
+		}
 	}
 
 	public void PlayAnimationQueued(string pName)

@@ -1,6 +1,7 @@
 /*
  * A pool of AudioSources on this object for sounds that have no source of their own (2D sounds).
- * PlayClip plays a clip on the pooled source used longest ago; callers pass null for pSource.
+ * PlayClip plays a clip on the given source, or, when it is null, on the pooled source used longest
+ * ago.
  */
 using UnityEngine;
 
@@ -23,8 +24,12 @@ public class AudioPoolManager : SingletonMonoBehaviour<AudioPoolManager>
 
 	public void PlayClip(AudioClip pClip, float pVolume, float pPitch, bool pLoop, AudioSource pSource)
 	{
-		AudioSource lSource = m_Sources[m_NextIndex];
-		m_NextIndex = (m_NextIndex + 1) % m_Sources.Length;
+		AudioSource lSource = pSource;
+		if (lSource == null)
+		{
+			lSource = m_Sources[m_NextIndex];
+			m_NextIndex = (m_NextIndex + 1) % m_Sources.Length;
+		}
 		lSource.clip = pClip;
 		lSource.volume = pVolume;
 		lSource.pitch = pPitch;

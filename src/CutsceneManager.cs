@@ -11,7 +11,7 @@ public class CutsceneManager : SingletonMonoBehaviour<CutsceneManager>
 
 	public string CurrentCutscene { get; private set; } = string.Empty;
 
-	// Stops the current cutscene and plays pName from its start; callers pass false, false.
+	// Stops the current cutscene and plays pName from its start.
 	public void PlayCutscene(string pName, bool pUnusedA, bool pUnusedB)
 	{
 		StopCutscene();

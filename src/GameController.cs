@@ -16,13 +16,21 @@ public class GameController : SingletonMonoBehaviour<GameController>
 	public bool isTrackIntitialised { get; private set; }
 
 	/// <summary>
-	/// Stepped as a coroutine: the track is prepared over a frame. Callers pass null for both callbacks.
+	/// Stepped as a coroutine: the track is prepared over a frame, then reported done.
 	/// </summary>
 	public IEnumerator PrepareTrackForEndless(Action<float> pOnProgress, Action pOnComplete)
 	{
 		isTrackIntitialised = false;
 		yield return null;
 		isTrackIntitialised = true;
+		if (pOnProgress != null)
+		{
+			pOnProgress(1.0f);
+		}
+		if (pOnComplete != null)
+		{
+			pOnComplete();
+		}
 	}
 
 	/// <summary>

@@ -38,11 +38,11 @@ public class HugoCraftingManager : SingletonMonoBehaviour<HugoCraftingManager>
 	}
 
 	/// <summary>
-	/// Time left on NextPending (callers pass null for pCraft); zero when there is none.
+	/// Time left on pCraft, or on NextPending when pCraft is null; zero when there is none.
 	/// </summary>
 	public TimeSpan GetRemainingTime( PendingCraft pCraft )
 	{
-		PendingCraft lCraft = NextPending;
+		PendingCraft lCraft = pCraft ?? NextPending;
 		if ( lCraft == null || lCraft.EndTime <= DateTime.UtcNow )
 		{
 			return TimeSpan.Zero;
@@ -56,10 +56,10 @@ public class HugoCraftingManager : SingletonMonoBehaviour<HugoCraftingManager>
 	}
 
 	/// <summary>
-	/// "3 x Rare ingredients", from the localised format (the caller passes false for pShort).
+	/// "3 x Rare ingredients", or "3 x Rare" in the short form, from the localised format.
 	/// </summary>
 	public string GetIngredientsRarityString( int pCount, string pRarity, bool pShort )
 	{
-		return string.Format( LocalisationManager.Instance.GetLocalisation( "IngredientsRarity" ), pCount, pRarity );
+		return string.Format( LocalisationManager.Instance.GetLocalisation( pShort ? "IngredientsRarityShort" : "IngredientsRarity" ), pCount, pRarity );
 	}
 }

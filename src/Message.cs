@@ -1,7 +1,7 @@
 /*
  * The message box: a title and a body with either one OK button or Yes and No buttons. The buttons
  * call OkButton, YesButton and NoButton; an answer closes the box, then runs that answer's
- * callback. Callers pass null for pOnOk and pOnClose.
+ * callback and then pOnClose.
  */
 using System;
 using UnityEngine;
@@ -21,6 +21,7 @@ public class Message : UISingletonScreen<Message>
 
 	private Action m_OnYes;
 	private Action m_OnNo;
+	private Action m_OnClose;
 
 	protected override string m_ScreenName
 	{
@@ -29,15 +30,15 @@ public class Message : UISingletonScreen<Message>
 
 	public void DisplaySimpleMessage(string pTitle, string pBody, Action pOnOk = null, Action pOnClose = null)
 	{
-		Display(pTitle, pBody, null, null, false);
+		Display(pTitle, pBody, pOnOk, null, pOnClose, false);
 	}
 
-	public void DisplayYesNoMessage(string pTitle, string pBody, Action pOnYes, Action pOnNo, Action pOnClose)
+	public void DisplayYesNoMessage(string pTitle, string pBody, Action pOnYes, Action pOnNo, Action pOnClose = null)
 	{
-		Display(pTitle, pBody, pOnYes, pOnNo, true);
+		Display(pTitle, pBody, pOnYes, pOnNo, pOnClose, true);
 	}
 
-	private void Display(string pTitle, string pBody, Action pOnYes, Action pOnNo, bool pYesNo)
+	private void Display(string pTitle, string pBody, Action pOnYes, Action pOnNo, Action pOnClose, bool pYesNo)
 	{
 		m_TitleLabel.text = pTitle;
 		m_BodyLabel.text = pBody;
@@ -46,6 +47,7 @@ public class Message : UISingletonScreen<Message>
 		m_NoButton.SetActive(pYesNo);
 		m_OnYes = pOnYes;
 		m_OnNo = pOnNo;
+		m_OnClose = pOnClose;
 		ShowMenu();
 	}
 
@@ -66,11 +68,16 @@ public class Message : UISingletonScreen<Message>
 
 	private void Answer(Action pCallback)
 	{
-		m_OnYes = m_OnNo = null;
+		Action lOnClose = m_OnClose;
+		m_OnYes = m_OnNo = m_OnClose = null;
 		HideMenu();
 		if (pCallback != null)
 		{
 			pCallback();
+		}
+		if (lOnClose != null)
+		{
+			lOnClose();
 		}
 	}
 }

@@ -1,6 +1,7 @@
 /*
- * Countdown text for a TimeSpan in its two largest units, from the first non-zero one: "1d 02h",
- * "2h 05m", "4m 09s"; below one second "0s". Every caller passes true, true.
+ * Countdown text for a TimeSpan, from the largest non-zero unit down: "1d 02h 05m", or with only
+ * the two largest units "1d 02h", "2h 05m", "4m 09s". Seconds show only when asked for; a span
+ * below one shown unit reads "0s" or "0m".
  */
 using System;
 
@@ -10,9 +11,10 @@ public static class TimespanExtension
 	{
 		long[] lValues = { pSpan.Days, pSpan.Hours, pSpan.Minutes, pSpan.Seconds };
 		string[] lNames = { "d", "h", "m", "s" };
+		int lLast = pShowSeconds ? 3 : 2;
 		string lText = string.Empty;
 		int lUnits = 0;
-		for ( int i = 0; i < lValues.Length && lUnits < 2; i++ )
+		for ( int i = 0; i <= lLast && ( false == pTwoUnitsOnly || lUnits < 2 ); i++ )
 		{
 			if ( lUnits > 0 || lValues[ i ] > 0 )
 			{
@@ -20,6 +22,6 @@ public static class TimespanExtension
 				lUnits++;
 			}
 		}
-		return lUnits > 0 ? lText : "0s";
+		return lUnits > 0 ? lText : "0" + lNames[ lLast ];
 	}
 }
