@@ -15,13 +15,10 @@ public class ShopMain : ShopBaseSingleton<ShopMain>
 		get { return "ShopMain"; }
 	}
 
-	public bool IsPopup { get; private set; }
-
 	public void ShowMenuWithOptions(OpenOptions pOptions)
 	{
-		IsPopup = pOptions.isPopup;
 		// A full screen replaces the one beneath it; a popup leaves it shown.
-		if (!IsPopup && TopScreen != null && TopScreen != this)
+		if (!pOptions.isPopup && TopScreen != null && TopScreen != this)
 		{
 			TopScreen.HideMenu();
 		}

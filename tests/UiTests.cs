@@ -168,7 +168,7 @@ public class UiTests : SceneTest
 
 		lCoins.AddCoinsCallback();
 		Assert.Same(lShop, UIScreen.TopScreen);
-		Assert.True(lUI.GetPanel("ShopMain").gameObject.activeSelf && lShop.IsPopup);
+		Assert.True(lUI.GetPanel("ShopMain").gameObject.activeSelf);
 		Assert.Equal(ShopBase.ETabs.CurrencyCoins, lShop.CurrentTab);
 	}
 
