@@ -116,7 +116,8 @@ public class CharacterManager : SingletonMonoBehaviour<CharacterManager>
 	private Camera m_FaceCamera;
 
 	/// <summary>
-	/// Dresses the current character in the bought outfit, which is named as its store item.
+	/// Dresses the current character in the bought outfit, which is named as its store item, and
+	/// names the character after it.
 	/// </summary>
 	public void EquipStoreItem(StoreItem pItem)
 	{
@@ -124,6 +125,7 @@ public class CharacterManager : SingletonMonoBehaviour<CharacterManager>
 		if (this.m_CurrentCharacterHandler != null)
 		{
 			this.m_CurrentCharacterHandler.ChangeItem(pItem.Name);
+			this.m_CurrentCharacterHandler.CharacterName = pItem.Name;
 		}
 	}
 }

@@ -1,6 +1,7 @@
 /*
  * Rewards for signing in with Facebook, as the server config lists them, and the reward grid of
- * a store item: PopulateGrid adds one tile per reward, copied from a template and laid out.
+ * a store item: PopulateGrid replaces the grid's tiles with one per reward, copied from a template
+ * and laid out.
  */
 using System;
 using FuzzNetClient.MiderelTrollRace2.StoreItems;
@@ -24,12 +25,22 @@ public class FacebookReward : SingletonMonoBehaviour<FacebookReward>
 	}
 
 	/// <summary>
-	/// Copies pRewardTile under pGrid once per reward of pItem and repositions the grid. A gem or
+	/// Removes the tiles an earlier call left under pGrid (pRewardTile stays), then copies
+	/// pRewardTile under pGrid once per reward of pItem and repositions the grid. A gem or
 	/// coin reward shows its amount and the "Gems" or "Coins" sprite, its name extended by
 	/// pNameExtension.
 	/// </summary>
 	public void PopulateGrid(GameObject pGrid, StoreItem pItem, GameObject pRewardTile, string pNameExtension)
 	{
+		for (int i = pGrid.transform.childCount - 1; i >= 0; i--)
+		{
+			GameObject lOldTile = pGrid.transform.GetChild(i).gameObject;
+			if (lOldTile != pRewardTile)
+			{
+				lOldTile.transform.parent = null;
+				Destroy(lOldTile);
+			}
+		}
 		foreach (StorePackage lReward in pItem.Rewards)
 		{
 			GameObject lTile = Instantiate(pRewardTile);

@@ -1,6 +1,7 @@
 /*
  * The player's kart. Hugo (m_HugoTransform) and his shadow on the floor (m_FloorTransform) ride
- * with it. While ControlState is Vehicle it moves forward along z at CurrentVelocity. A lane change,
+ * with it. While ControlState is Vehicle it moves forward along z at CurrentVelocity, which follows
+ * TargetVelocity as it rises by m_Acceleration per second up to m_MaxVelocity. A lane change,
  * which the host calls for the player's swipe, slides it one lane sideways over m_LaneChangeTime
  * and raises CharacterActionCallback with LaneChangeComplete when it ends.
  */
@@ -25,6 +26,8 @@ public class HugoController : SingletonMonoBehaviour<HugoController>
 
 	[SerializeField] private float m_MinVelocity = 16.0f;
 	[SerializeField] private float m_MaxVelocity = 34.0f;
+	[Tooltip("Units per second by which TargetVelocity rises each second of a run.")]
+	[SerializeField] private float m_Acceleration = 0.3f;
 	[Tooltip("Distance of the front of Hugo's collision ahead of him along z.")]
 	[SerializeField] private float m_CollisionFrontOffset = 1.0f;
 	[SerializeField] private float m_LaneWidth = 1.5f;
@@ -76,6 +79,8 @@ public class HugoController : SingletonMonoBehaviour<HugoController>
 		Vector3 lPosition = transform.position;
 		if (ControlState == Control.Vehicle)
 		{
+			TargetVelocity = Mathf.Min(TargetVelocity + m_Acceleration * Time.deltaTime, m_MaxVelocity);
+			CurrentVelocity = TargetVelocity;
 			lPosition.z += CurrentVelocity * Time.deltaTime;
 		}
 		if (m_LaneChangeTimer >= 0.0f)

@@ -259,7 +259,8 @@ public class CharacterTests : SceneTest
 	[Fact]
 	public void AudioCharacterEventPlaysTheCharactersClipWithTheSequence()
 	{
-		MakeActor("m_CurrentCharacterHandler", "HugolinaRed");
+		MakeActor("m_CurrentCharacterHandler", "Hugo");
+		m_Manager.EquipStoreItem(new FuzzNetClient.Store.Core.StoreItem { Name = "HugolinaRed" });
 		AudioClip lHugolina = new AudioClip { length = 2f };
 		USSequencer lSequencer = new GameObject("Sequence").AddComponent<USSequencer>();
 		USPlayFFAudioCharacterEvent lEvent = AddEvent<USPlayFFAudioCharacterEvent>(lSequencer, 1f);
@@ -271,6 +272,9 @@ public class CharacterTests : SceneTest
 		Assert.Same(lHugolina, lSource.clip);
 		Assert.Equal(0.5f, lSource.volume);
 		Assert.True(lSource.isPlaying);
+		// A jump seeks the running sound.
+		lSequencer.SetPlaybackTime(1.8f);
+		Assert.Equal(0.8f, lSource.time, 4);
 
 		lSequencer.Pause();
 		Assert.False(lSource.isPlaying);

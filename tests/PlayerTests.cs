@@ -278,14 +278,17 @@ public class PlayerTests : SceneTest
 		lHugo.ControlState = HugoController.Control.Vehicle;
 		lHugo.ChangeLane(-1);
 		RunFrames(1, 0.1f);
-		Near(new Vector3(-0.75f, 0, 1.6f), lHugo.FloorPosition);
+		Near(new Vector3(-0.75f, 0, 1.603f), lHugo.FloorPosition);
 		Assert.Empty(lActions);
 		RunFrames(1, 0.1f);
-		Near(new Vector3(-1.5f, 0, 4.2f), lHugo.GetHugoCollisionFront());
+		Near(new Vector3(-1.5f, 0, 4.209f), lHugo.GetHugoCollisionFront());
 		Assert.Equal(new[] { HugoController.eAction.LaneChangeComplete }, lActions);
 		lHugo.ChangeLane(-1);
 		RunFrames(3, 0.1f);
 		Assert.True(lHugo.FloorPosition.x == -1.5f && lActions.Count == 1);
+		// The speed rises over the run up to the maximum.
+		RunFrames(100, 1f);
+		Assert.Equal(lHugo.MaxVelocity, lHugo.CurrentVelocity);
 	}
 
 	[Fact]

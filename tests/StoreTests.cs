@@ -13,7 +13,7 @@ public class StoreTests : SceneTest
 {
 	static readonly string Data = @"[{'Name':'BoostIAP','Items':[
 {'Name':'SP','ItemId':'SP','Costs':[{'Type':'InAppPurchaseCost','PriceLabel':'$4.99'}],'Rewards':[{'Type':'GemPackage','decryptedGems':50},{'Type':'CoinPackage','decryptedCoins':900}]},
-{'Name':'Gems','ItemId':'Gems','Costs':[{'Type':'GemPackage','decryptedGems':30}],'Rewards':[]},
+{'Name':'Gems','ItemId':'Gems','Costs':[{'Type':'GemPackage','decryptedGems':30}],'Rewards':[{'Type':'CoinPackage','decryptedCoins':200}]},
 {'Name':'Coins','ItemId':'Coins','Costs':[{'Type':'CoinPackage','decryptedCoins':500}],'Rewards':[]},
 {'Name':'NoPrice','ItemId':'NoPrice','Costs':[{'Type':'InAppPurchaseCost'}],'Rewards':[]},
 {'Name':'CraftingStarterPack','ItemId':'CSP','Costs':[{'Type':'GemPackage','decryptedGems':100}],'Rewards':[{'Type':'CraftableSpecificRewardPackage','Parts':[{'CraftableName':'Wheel','Count':2},{'CraftableName':'Engine','Count':1}]}]},
@@ -109,6 +109,7 @@ public class StoreTests : SceneTest
 		lPromo.ShowMenu();
 		m_User.GetSetting("StarterPromoRevealTick", out long lAgain);
 		Assert.Equal(lTick, lAgain);
+		Assert.Equal(new[] { "50", "900" }, Texts(Get<UIGrid>(lPromo, "m_Grid")));
 	}
 
 	[Theory]
@@ -119,12 +120,16 @@ public class StoreTests : SceneTest
 	{
 		StarterPackPromoPopup lPromo = Promo(pItemId);
 		m_Store.PurchasesPay = pPays;
+		m_User.SetSetting("Currency_Gems", 100);
 		lPromo.ShowMenu();
 		Assert.Equal(pPrice, Text(lPromo, "m_PriceLabel"));
 		lPromo.OnPurchasePressed();
 		bool lBought = pPays && pPrice != "";
 		Assert.Equal(!lBought, lPromo.IsScreenActive);
 		Assert.Equal(lBought, m_User.CheckPurchase(pItemId));
+		m_User.GetSetting("Currency_Gems", out int lGems);
+		m_User.GetSetting("Currency_Coins", out int lCoins);
+		Assert.Equal(lBought ? new[] { 70, 200 } : new[] { 100, 0 }, new[] { lGems, lCoins });
 		Assert.Equal(lBought, m_Logs.Contains("[Metrics] Purchase {Pack:StarterPack}"));
 		Assert.Equal(pPrice == "", Text(m_Message, "m_BodyLabel") == "Could not connect. Please check your connection and try again.");
 	}

@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
+using FuzzNetClient.MiderelTrollRace2.StoreItems;
 using UnityEngine;
 
 namespace FuzzNetClient.Store.Core
@@ -30,8 +31,9 @@ namespace FuzzNetClient.Store.Core
 		private string m_StoreDataFile;
 
 		/// <summary>
-		/// Set only by a test's own call: then a purchase is paid, the user owns the item and the
-		/// success handler runs. Otherwise billing answers unpaid.
+		/// Set only by a test's own call: then a purchase is paid, the user owns the item, its gem
+		/// and coin costs leave the wallet and its gem and coin rewards join it, and the success
+		/// handler runs. Otherwise billing answers unpaid.
 		/// </summary>
 		public bool PurchasesPay { get; set; }
 
@@ -99,11 +101,31 @@ namespace FuzzNetClient.Store.Core
 			if ( PurchasesPay )
 			{
 				User.Instance.AddPurchase( pItem.ItemId );
+				AddToWallet( pItem.Costs, -1 );
+				AddToWallet( pItem.Rewards, 1 );
 				pOnSuccess( pItem );
 			}
 			else if ( pOnFailure != null )
 			{
 				pOnFailure( pItem );
+			}
+		}
+
+		/// <summary>
+		/// Adds pSign times each gem and coin package to the user's Currency_Gems and Currency_Coins.
+		/// </summary>
+		private static void AddToWallet( StorePackage[] pPackages, int pSign )
+		{
+			foreach ( StorePackage lPackage in pPackages )
+			{
+				if ( lPackage is GemPackage )
+				{
+					User.Instance.IncrementSettingCloud( "Currency_Gems", pSign * (lPackage as GemPackage).decryptedGems );
+				}
+				else if ( lPackage is CoinPackage )
+				{
+					User.Instance.IncrementSettingCloud( "Currency_Coins", pSign * (lPackage as CoinPackage).decryptedCoins );
+				}
 			}
 		}
 	}

@@ -31,7 +31,7 @@ namespace WellFired
 				}
 				return;
 			}
-			this.SetPlaybackTime(this.RunningTime);
+			this.Advance(this.RunningTime);
 		}
 
 		public void Pause()
@@ -70,10 +70,25 @@ namespace WellFired
 		}
 
 		/// <summary>
-		/// Jumps the clock to pTime: events fired after it are undone, then the events due at it
-		/// fire, process or end; an ended event jumped back into runs again.
+		/// Jumps the clock to pTime, then seeks each running event to its own time.
 		/// </summary>
 		public void SetPlaybackTime(float pTime)
+		{
+			this.Advance(pTime);
+			foreach (USEventBase lEvent in this.m_Events)
+			{
+				if (lEvent.m_Fired && !lEvent.m_Ended)
+				{
+					lEvent.ManuallySetTime(pTime - lEvent.FireTime);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Sets the clock to pTime: events fired after it are undone, then the events due at it
+		/// fire, process or end; an ended event jumped back into runs again.
+		/// </summary>
+		private void Advance(float pTime)
 		{
 			this.m_Events = base.GetComponentsInChildren<USEventBase>();
 			foreach (USEventBase lEvent in this.m_Events)
@@ -117,7 +132,7 @@ namespace WellFired
 		{
 			if (this.IsPlaying)
 			{
-				this.SetPlaybackTime(this.RunningTime + Time.deltaTime);
+				this.Advance(this.RunningTime + Time.deltaTime);
 			}
 		}
 
