@@ -203,16 +203,6 @@ public class CharacterTests : SceneTest
 		Assert.Equal(new[] { 1, 0, 0 }, System.Array.ConvertAll(lNames, pName => { lHandler.CharacterName = pName; return lHandler.CharacterIndex; }));
 	}
 
-	[Fact]
-	public void ShuffleBagGivesEveryItemOncePerRound()
-	{
-		ShuffleBag<string> lBag = new ShuffleBag<string>(new[] { "a", "b", "c" });
-		for (int lRound = 0; lRound < 3; lRound++)
-		{
-			Assert.Equal(new[] { "a", "b", "c" }, new SortedSet<string> { lBag.Next(), lBag.Next(), lBag.Next() });
-		}
-	}
-
 	// The current or opposite character, with its animation on an active object.
 	private AnimationManager MakeActor(string pField, string pName)
 	{

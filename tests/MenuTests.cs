@@ -113,7 +113,10 @@ public class MenuTests : SceneTest
 	{
 		m_User.SetSetting("TutorialComplete", 1);
 		m_User.BestScore = 42;
-		BulletinManager.Instance.giftList.AddRange(new[] { "a", "b" });
+		// The bulletins start after the menu shows: the gifts of the server data arrive with OnBulletinsLoaded.
+		File.WriteAllText(m_Config, """{"MaxFreeVideos": 1, "Gifts": ["a", "b"]}""");
+		GameObject lBulletins = BulletinManager.Instance.gameObject;
+		lBulletins.SetActive(false);
 		ShowMenu();
 		m_Menu.ShowMenu();
 		Assert.True(m_Menu.m_watchVideo.activeSelf);
@@ -123,15 +126,15 @@ public class MenuTests : SceneTest
 			Assert.Contains("[MessageManager] Unknown messageType: " + lType, m_Logs);
 		}
 		Assert.Equal(1, Count("messageType: DailyReward"));
-		Assert.Equal(2, Get<Array>(m_Menu, "giftBoxBadges").Length);
+		Assert.Null(Get<Array>(m_Menu, "giftBoxBadges"));
 		Assert.True(m_Menu.m_MainContent.activeSelf);
 		Assert.Equal("42", m_Menu.m_ScoreTextMesh.text);
 		Assert.True(m_Menu.m_ScoreTextMesh.transform.parent.gameObject.activeSelf);
 		Assert.Equal("Frontend", m_Cuts.CurrentCutscene);
 
-		BulletinManager.Instance.giftList.Add("c");
-		Get<Action>(BulletinManager.Instance, "OnBulletinsLoaded")();
-		Assert.Equal(3, Get<Array>(m_Menu, "giftBoxBadges").Length);
+		lBulletins.SetActive(true);
+		RunFrames(1, 0.1f);
+		Assert.Equal(2, Get<Array>(m_Menu, "giftBoxBadges").Length);
 		m_Menu.HideMenu();
 		Assert.Null(Get<Action>(BulletinManager.Instance, "OnBulletinsLoaded"));
 	}

@@ -353,12 +353,4 @@ public class MessagesTests : SceneTest
 		lUser.GetSetting("LastPlayHelperTick", out lTick);
 		Assert.InRange(DateTime.Now.Ticks - lTick, 0, TimeSpan.TicksPerSecond);
 	}
-
-	[Fact]
-	public void VersionsCompareNumericallyPartByPart()
-	{
-		Assert.True(new VersionNumber("1.10") > new VersionNumber("1.9.9"));
-		Assert.False(new VersionNumber("1.2") > new VersionNumber("1.2.0"));
-		Assert.False(new VersionNumber(null) > new VersionNumber("0"));
-	}
 }

@@ -97,7 +97,7 @@ public class StoreTests : SceneTest
 		Assert.Equal("$4.99", Text(lPromo, "m_PriceLabel"));
 		Assert.Equal(new[] { "50", "900" }, Texts(Get<UIGrid>(lPromo, "m_Grid")));
 		Assert.Equal("Save 80%", Text(lPromo, "m_ABLabel"));
-		Assert.Equal("StarterPackPromo", Text(lPromo, "m_TitleLabel"));
+		Assert.Equal("Starter Pack", Text(lPromo, "m_TitleLabel"));
 		Assert.Equal(Loc.Popup, m_Store.ActiveStoreLocation);
 		RunFrames(1, 0.1f);
 		Assert.Equal("3h 59m", Text(lPromo, "m_TimerLabel"));

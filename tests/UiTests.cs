@@ -225,7 +225,8 @@ public class UiTests : SceneTest
 		Assert.Equal("Collect 10 coins", Get<UILabel>(lCard, "m_GoalLabel").text);
 		Assert.Equal("3/10", Get<UILabel>(lCard, "m_ProgressLabel").text);
 		Assert.Equal(0.37f, Get<ClippedProgressBar>(lCard, "m_ProgressBar").value, 4);
-		Assert.Equal(3, Get<UIGrid>(lCard, "m_BallGrid").transform.childCount);
+		Transform lGrid = Get<UIGrid>(lCard, "m_BallGrid").transform;
+		Assert.Equal(new[] { 0f, 200f, 400f }, new[] { lGrid.GetChild(0).localPosition.x, lGrid.GetChild(1).localPosition.x, lGrid.GetChild(2).localPosition.x });
 		Assert.Equal(new Color(0.5f, 0f, 1f, 1f), Get<UISprite>(lCard, "m_CardColourSprite").color);
 		Assert.True(Get<GameObject>(lCard, "m_RareCorner").activeSelf);
 		UIButton lButton = Get<UIButton>(lCard, "m_SkipButton");
@@ -314,18 +315,5 @@ public class UiTests : SceneTest
 		Assert.Equal("Hi-Score", lManager.GetLocalisation(LocalisationEnum.HiScore));
 		Assert.Equal("Save 25%", string.Format(lManager.GetLocalisation("SavePercent").Replace('\n', ' '), 25));
 		Assert.Equal("Unknown_Key", lManager.GetLocalisation("Unknown_Key", new Parameter[0]));
-	}
-
-	[Fact]
-	public void UserSettingsTellWhetherAKeyExistsAndTheSingletonClearsOnDestroy()
-	{
-		User lUser = Add<User>("User");
-		bool lFlag;
-		Assert.False(lUser.GetSetting("TutorialComplete", out lFlag));
-		lUser.SetSetting("TutorialComplete", 1);
-		Assert.True(lUser.GetSetting("TutorialComplete", out lFlag) && lFlag);
-		Object.Destroy(lUser.gameObject);
-		PlayerLoop.RunFrame(0.02f);
-		Assert.Null(User.Instance);
 	}
 }

@@ -1,11 +1,13 @@
-// Stand-in for the Facebook sign-in service: never logged in; no account unless m_HasAccount is set.
+// Stand-in for the Facebook sign-in service: not logged in unless m_LoggedIn is set; no account unless m_HasAccount is set.
 public class HugoFacebookMgr : SingletonMonoBehaviour<HugoFacebookMgr>
 {
+	public bool m_LoggedIn;
+
 	public bool m_HasAccount;
 
 	public bool IsLoggedIn()
 	{
-		return false;
+		return m_LoggedIn;
 	}
 
 	public bool HasFacebookAccount()

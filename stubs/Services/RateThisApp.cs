@@ -1,4 +1,4 @@
-// Stand-in for the rating-prompt plugin: remembers that the user has rated, so it asks no more.
+// Stand-in for the rating-prompt plugin: remembers in HasRated that the user has rated.
 public static class RateThisApp
 {
 	public static bool HasRated { get; set; }
