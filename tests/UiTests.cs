@@ -226,6 +226,7 @@ public class UiTests : SceneTest
 		Assert.Equal("3/10", Get<UILabel>(lCard, "m_ProgressLabel").text);
 		Assert.Equal(0.37f, Get<ClippedProgressBar>(lCard, "m_ProgressBar").value, 4);
 		Transform lGrid = Get<UIGrid>(lCard, "m_BallGrid").transform;
+		Assert.Equal(3, lGrid.childCount);
 		Assert.Equal(new[] { 0f, 200f, 400f }, new[] { lGrid.GetChild(0).localPosition.x, lGrid.GetChild(1).localPosition.x, lGrid.GetChild(2).localPosition.x });
 		Assert.Equal(new Color(0.5f, 0f, 1f, 1f), Get<UISprite>(lCard, "m_CardColourSprite").color);
 		Assert.True(Get<GameObject>(lCard, "m_RareCorner").activeSelf);
