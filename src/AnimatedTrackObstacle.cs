@@ -158,22 +158,22 @@ public class AnimatedTrackObstacle : MonoBehaviour, ValidationUtility.IValidatab
 
     public float GetHugoPosZ ()
     {
-        return m_Hugo.GetHugoCollisionFront().z;
+        return m_DebugMode ? m_DebugDummyHugoTransform.position.z : m_Hugo.GetHugoCollisionFront().z;
     }
 
     public float GetHugoVelocity()
     {
-        return m_Hugo.TargetVelocity;
+        return m_DebugMode ? m_DebugTargetSpeed : m_Hugo.TargetVelocity;
     }
 
     public float GetHugoMinVelocity()
     {
-        return m_Hugo.MinVelocity;
+        return m_DebugMode ? m_DebugMinSpeed : m_Hugo.MinVelocity;
     }
 
     public float GetHugoMaxVelocity()
     {
-        return m_Hugo.MaxVelocity;
+        return m_DebugMode ? m_DebugMaxSpeed : m_Hugo.MaxVelocity;
     }
 
     private void SetAnimationNormalisedTime(Animation lAnimation, string lClipName, float lNormalisedTime)

@@ -90,8 +90,8 @@ public class BadgeManager : SingletonMonoBehaviour<BadgeManager>
 
 			private List<BadgePath> _refCountList = new List<BadgePath>();
 			/// <summary>
-			/// Starts from the number of holding paths and subtracts one at the first path not
-			/// active for this reference; for example three paths with the second inactive give 2.
+			/// Starts from the number of holding paths and subtracts one for each path not active
+			/// for this reference; for example three paths with the second inactive give 2.
 			/// </summary>
 			public int RefCount
 			{
@@ -104,8 +104,6 @@ public class BadgeManager : SingletonMonoBehaviour<BadgeManager>
 						if(!ref_.IsActive(this))
 						{
 							lRet--;
-							//no paths after this will activate.
-							break;
 						}
 					}
 					return lRet;

@@ -83,10 +83,11 @@ public class BlurCounter : MonoBehaviour
 		}
 
 
-		// Step size comes from the target over at most 50 steps: counting 0 to 1000 over 2 seconds
-		// gives steps of 20 every 0.04 seconds, and a target of 10 gives 10 steps of 1.
-		var lSteps = Mathf.Min(m_ToValue, 50);
-		var lInc = Mathf.CeilToInt(Mathf.Max(m_ToValue / (float)lSteps, 1));
+		// Step size comes from the range over at most m_Steps steps: counting 0 to 1000 over 2
+		// seconds in 50 steps gives steps of 20 every 0.04 seconds, and a range of 10 gives 10
+		// steps of 1.
+		var lSteps = Mathf.Min(m_ToValue - m_FromValue, m_Steps);
+		var lInc = Mathf.CeilToInt(Mathf.Max((m_ToValue - m_FromValue) / (float)lSteps, 1));
 		var lScore = m_FromValue;
 		var lTimeIncrement = m_OverTime / lSteps;
 		while (lScore < m_ToValue)
@@ -113,9 +114,10 @@ public class BlurCounter : MonoBehaviour
 		while (m_Counting)
 		{
 			lTime += Time.deltaTime;
-			// Once the start clip's length has elapsed, the start sound is switched off and the
-			// loop sound on; this is repeated each frame until counting stops.
-			if (m_ScoreCountStart != null && lTime >= m_ScoreCountStart.clip.length)
+			// Once the start clip's length has elapsed (at once without a start sound), the start
+			// sound is switched off and the loop sound on; this is repeated each frame until
+			// counting stops.
+			if (m_ScoreCountStart == null || lTime >= m_ScoreCountStart.clip.length)
 			{
 				if (m_ScoreCountStart != null)
 					m_ScoreCountStart.gameObject.SetActive(false);

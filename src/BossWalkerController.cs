@@ -83,7 +83,7 @@ public class BossWalkerController : MonoBehaviour {
 				Gizmos.DrawLine(lastPos, curWorldPos);
 			}
 
-			float progress = Mathf.Abs(speed) / (speed) * (float)i / (float)(count);
+			float progress = maxDistance / (float)(count);
 			temp += Mathf.Abs(progress);
 			lastPos = curWorldPos;
 		}

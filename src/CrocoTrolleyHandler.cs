@@ -35,6 +35,14 @@ public class CrocoTrolleyHandler : MonoBehaviour
 	    // Subscribes in Start, so the HugoController singleton must exist by then.
 	    SingletonMonoBehaviour<HugoController>.Instance.CharacterActionCallback += CharacterActionCallback;
 	}
+
+	void OnDestroy ()
+	{
+	    if (SingletonMonoBehaviour<HugoController>.Instance != null)
+	    {
+	        SingletonMonoBehaviour<HugoController>.Instance.CharacterActionCallback -= CharacterActionCallback;
+	    }
+	}
 	
 	void Update () 
 	{

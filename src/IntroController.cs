@@ -36,8 +36,6 @@ public class IntroController : MonoBehaviour
 
     bool m_Animate = false;
 
-    float lastDoorAnim;
-
     public void Awake()
     {
         m_Doors[0].Initialise();
@@ -50,7 +48,10 @@ public class IntroController : MonoBehaviour
 
         if (m_Animate)
         {   
-            lastDoorAnim = 0;
+            for (int i = 0; i < m_Doors.Length; ++i)
+            {
+                m_Doors[i].LastAnim = 0;
+            }
             // Setting the last play time far in the past lets the first gate movement play a sound
             // immediately; after that, sounds are at least half a second apart.
             m_SfxLastPlayTime = -1000.0f;
@@ -96,13 +97,13 @@ public class IntroController : MonoBehaviour
                 float lEval = m_RotationAnimation.Evaluate(m_Time + d.TimeOffset);
 
                 // Play audio if gate has just moved
-                if (lEval > lastDoorAnim && Time.realtimeSinceStartup - m_SfxLastPlayTime > 0.5f)
+                if (lEval > d.LastAnim && Time.realtimeSinceStartup - m_SfxLastPlayTime > 0.5f)
                 {
                     m_SfxClips.PlayClip(null);
                     m_SfxLastPlayTime = Time.realtimeSinceStartup;
                 }
 
-                lastDoorAnim = lEval;
+                d.LastAnim = lEval;
 
                 // A curve value of 0 gives MinRotation and 1 gives MaxRotation; Direction scales
                 // the result, for example -1 to turn the other way, and it is added to the
@@ -129,6 +130,7 @@ public class IntroController : MonoBehaviour
         public float TimeOffset;
 
         [System.NonSerialized] public Vector3 InitialRotation;
+        [System.NonSerialized] public float LastAnim;
 
         public void Initialise()
         {

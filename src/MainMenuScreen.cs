@@ -581,7 +581,7 @@ public class MainMenuScreen : UISingletonScreen<MainMenuScreen>, IMessageManager
 		{
 			text = null;
 		}
-		string accessoryName = new string(text.ToCharArray());
+		string accessoryName = new string(text?.ToCharArray());
 		int itemIndex = Array.IndexOf(SingletonMonoBehaviour<CharacterManager>.Instance.CharacterNames, text);
 		StoreItem storeItem = StoreManager.Instance.GetStoreItem($"Character{itemIndex:00}", StoreManager.Instance.GetStoreFront("Character"));
 	}

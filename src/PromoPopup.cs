@@ -189,7 +189,8 @@ public class PromoPopup : UIScreen, MessageScreens.IMessage
 
             // check if the first reveal has happened
             System.TimeSpan lTime = GetTimeRemaining();
-            if ( lTime.TotalSeconds == 0 )
+            long lTick;
+            if ( m_PromoHours == 0 || false == User.Instance.GetSetting( m_FirstRevealTick, out lTick ) )
             {
                 DebugLog( "Initial reveal not occurred, we can use the dispaly lag as is." );
             }

@@ -56,10 +56,8 @@ public class RotatingDoor : MonoBehaviour
         }
         float leftRot = totalRotation * animLeftDoor.Evaluate(time * speed);
         float rightRot = totalRotation * animRightDoor.Evaluate(time * speed);
-        // Rotations are absolute rather than offsets from the yaw captured in Awake, so the curves
-        // at time zero define the closed pose.
-        leftDoor.localRotation = Quaternion.Euler(0, leftRot, 0);
-        rightDoor.localRotation = Quaternion.Euler(0, -rightRot, 0);
+        leftDoor.localRotation = Quaternion.Euler(0, leftDoorClosedRot + leftRot, 0);
+        rightDoor.localRotation = Quaternion.Euler(0, rihtDoorClosedRot - rightRot, 0);
     }
 
     [ContextMenu("Reset")]

@@ -101,6 +101,7 @@ public class EngineTests : SceneTest
 		GameObject lObject = new GameObject("Door");
 		RotatingDoor lDoor = AddInactive<RotatingDoor>(lObject);
 		Transform lLeft = new GameObject("Left").transform;
+		lLeft.localRotation = Quaternion.Euler(0f, 30f, 0f);
 		Transform lRight = new GameObject("Right").transform;
 		AudioClip lClip = new AudioClip { length = 2f };
 		Set(lDoor, "leftDoor", lLeft);
@@ -113,18 +114,18 @@ public class EngineTests : SceneTest
 		AudioSource lAudio = lObject.GetComponent<AudioSource>();
 
 		RunFrames(5, 0.1f);
-		Assert.Equal(0f, lLeft.localRotation.eulerAngles.y, 3);
+		Assert.Equal(30f, lLeft.localRotation.eulerAngles.y, 3);
 		Assert.False(lAudio.isPlaying);
 
 		Time.timeScale = 0f;
 		lObject.SendMessage("OnTriggerEnter", new GameObject("Kart").AddComponent<BoxCollider>());
 		RunFrames(5, 0.1f);
 		Assert.True(lAudio.isPlaying);
-		Assert.Equal(45f, lLeft.localRotation.eulerAngles.y, 2);
+		Assert.Equal(75f, lLeft.localRotation.eulerAngles.y, 2);
 		Assert.Equal(315f, lRight.localRotation.eulerAngles.y, 2);
 
 		lDoor.Reset();
-		Assert.Equal(0f, lLeft.localRotation.eulerAngles.y, 3);
+		Assert.Equal(30f, lLeft.localRotation.eulerAngles.y, 3);
 		RunFrames(3, 0.1f);
 		Assert.Equal(0f, lRight.localRotation.eulerAngles.y, 3);
 	}

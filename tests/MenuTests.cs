@@ -135,6 +135,8 @@ public class MenuTests : SceneTest
 		lBulletins.SetActive(true);
 		RunFrames(1, 0.1f);
 		Assert.Equal(2, Get<Array>(m_Menu, "giftBoxBadges").Length);
+		Add<CharacterManager>("Characters");
+		MainMenuScreen.AddAccessoryBadge(new StoreItem { Name = "Hat_Red" });
 		m_Menu.HideMenu();
 		Assert.Null(Get<Action>(BulletinManager.Instance, "OnBulletinsLoaded"));
 	}

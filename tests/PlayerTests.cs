@@ -106,7 +106,7 @@ public class PlayerTests : SceneTest
 	public void CrocoTrolley_LeansTowardHugosLaneInRange()
 	{
 		var lHugo = Hugo(0);
-		var lAnim = Anim("Trolley_Cycle", "Trolley_RightCycle_In", "Trolley_RightCycle", "Trolley_RightCycle_Out", "Trolley_LeftCycle_In", "Trolley_LeftCycle");
+		var lAnim = Anim("Trolley_Cycle", "Trolley_RightCycle_In", "Trolley_RightCycle", "Trolley_RightCycle_Out", "Trolley_LeftCycle_In", "Trolley_LeftCycle", "Trolley_LeftCycle_Out");
 		var lCroco = At(Make<CrocoTrolleyHandler>(null, "m_CrocoAnimation", lAnim), 0, 0, 50);
 		RunFrames(1, 0.1f);
 		Assert.True(lAnim.IsPlaying("Trolley_Cycle"));
@@ -121,6 +121,11 @@ public class PlayerTests : SceneTest
 		lCroco.gameObject.SetActive(false);
 		lCroco.gameObject.SetActive(true);
 		Assert.True(lAnim.IsPlaying("Trolley_Cycle") && !lAnim.IsPlaying("Trolley_LeftCycle_In"));
+		UnityEngine.Object.Destroy(lCroco.gameObject);
+		RunFrames(1, 0.1f);
+		lHugo.ChangeLane(1);
+		RunFrames(30, 0.1f);
+		Assert.True(lAnim.IsPlaying("Trolley_LeftCycle"));
 	}
 
 	[Fact]

@@ -144,6 +144,9 @@ public class StoreTests : SceneTest
 		Assert.False(lPromo.UpdateNotification(lRoot, null));
 		lPromo.ShowMenu();
 		Assert.True(lPromo.UpdateNotification(lRoot, null) && lRoot.activeSelf);
+		Assert.True(lPromo.ReadyToDisplayMessage());
+		m_User.SetSetting("StarterPromoRevealTick", DateTime.Now.AddHours(-5).Ticks);
+		Assert.False(lPromo.ReadyToDisplayMessage());
 		m_User.AddPurchase("SP");
 		Assert.False(lPromo.ShouldShowNotification());
 	}
