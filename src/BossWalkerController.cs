@@ -58,7 +58,7 @@ public class BossWalkerController : MonoBehaviour {
 		if (maxDistance <= 0) {
 			return;
 		}
-		float temp = 0f;
+		float sampleDistance = 0f;
 		// Takes ten samples per unit of maxDistance. For example, maxDistance 2 gives 21 samples
 		// joined by 20 line segments.
 		int count = (int)(maxDistance * 10);
@@ -69,7 +69,7 @@ public class BossWalkerController : MonoBehaviour {
 			Quaternion curRot;
 
 			TrackSplineWalker.GetCurvePosRot(xOffsetCurve, yOffsetCurve,
-				temp, maxDistance, speed > 0.0f, out curPos, out curRot);
+				sampleDistance, maxDistance, speed > 0.0f, out curPos, out curRot);
 
 			Vector3 finalPos = curPos + offsetPos;
 			Quaternion finalRot = Quaternion.Euler(offsetRot);
@@ -78,13 +78,13 @@ public class BossWalkerController : MonoBehaviour {
 				finalRot = curRot * finalRot;
 			}
 
-			Vector3 curWorldPos = transform.TransformPoint(Vector3.forward * temp + finalPos);
+			Vector3 curWorldPos = transform.TransformPoint(Vector3.forward * sampleDistance + finalPos);
 			if (i>0) {
 				Gizmos.DrawLine(lastPos, curWorldPos);
 			}
 
-			float progress = maxDistance / (float)(count);
-			temp += Mathf.Abs(progress);
+			float progress = maxDistance / count;
+			sampleDistance += progress;
 			lastPos = curWorldPos;
 		}
 	}

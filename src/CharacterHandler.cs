@@ -452,7 +452,7 @@ public class CharacterHandler : MonoBehaviour
 			// Unload later compares this name with CharacterManager's outfits.
 			this.m_LoadedOutfitName = this.m_OutfitName;
 			// Schedules the bundle unload through InvokeFrameFF with 1.
-			this.InvokeFrameFF("UnloadCharacter_Invoke", 1, new object[0]);
+			this.InvokeFrameFF("UnloadCharacter_Invoke", 1);
 		}
 	}
 
@@ -526,12 +526,12 @@ public class CharacterHandler : MonoBehaviour
 			// random delay.
 			if (this.m_AnimationManager.IsPlaying(this.m_CurrentTwitch.m_IdleAnimation))
 			{
-				string text = this.m_OutfitTwitchAnimations.Next();
-				this.m_AnimationManager.PlayAnimation(text, false);
+				string twitchAnimation = this.m_OutfitTwitchAnimations.Next();
+				this.m_AnimationManager.PlayAnimation(twitchAnimation, false);
 				this.m_AnimationManager.PlayAnimationQueued(this.m_CurrentTwitch.m_IdleAnimation);
 				// The next check waits for the twitch length plus a random delay, e.g. 1.5 s plus
 				// 3 s gives 4.5 s.
-				base.Invoke("TwitchInvoke", this.m_AnimationManager.AnimationTime(text) + this.m_CurrentTwitch.RandomTIme());
+				base.Invoke("TwitchInvoke", this.m_AnimationManager.AnimationTime(twitchAnimation) + this.m_CurrentTwitch.RandomTIme());
 			}
 			else
 			{

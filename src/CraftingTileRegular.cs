@@ -44,7 +44,7 @@ public class CraftingTileRegular : MonoBehaviour
 	public void Init(StoreItem lItem)
 	{
 		this.StoreItem = lItem;
-		this.m_NameLabel.text = SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(lItem.GetStoreNameId(), new Parameter[0]);
+		this.m_NameLabel.text = SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(lItem.GetStoreNameId());
 		SingletonMonoBehaviour<UI>.Instance.SetSprite(this.m_Sprite, lItem.GetSpriteName());
 		// Only the first cost decides which price display is shown, so Costs must hold at least
 		// one entry; any other cost type uses the soft-price label.
@@ -52,9 +52,9 @@ public class CraftingTileRegular : MonoBehaviour
 		{
 			this.m_IapGroup.SetActive(true);
 			this.m_SoftPrice.gameObject.SetActive(false);
-			string str;
-			bool labelCostOfItem = StoreManager.GetLabelCostOfItem(lItem.Costs[0] as InAppPurchaseCost, out str);
-			this.m_IapLabel.text = str;
+			string lPriceString;
+			StoreManager.GetLabelCostOfItem(lItem.Costs[0] as InAppPurchaseCost, out lPriceString);
+			this.m_IapLabel.text = lPriceString;
 		}
 		else
 		{
@@ -62,7 +62,7 @@ public class CraftingTileRegular : MonoBehaviour
 			this.m_SoftPrice.gameObject.SetActive(true);
 			this.m_SoftPrice.SetFromItem(lItem);
 		}
-		int num = 0;
+		int lExtraHeight = 0;
 		// Only CraftableRewardPackage rewards produce rows; other reward types add nothing to the
 		// tile.
 		for(int i = 0; i < lItem.Rewards.Length; i++)
@@ -88,9 +88,9 @@ public class CraftingTileRegular : MonoBehaviour
 				}
 			}
 		}
-		if(num > 0)
+		if(lExtraHeight > 0)
 		{
-			this.m_Widget.height = this.m_BaseHeight + num;
+			this.m_Widget.height = this.m_BaseHeight + lExtraHeight;
 		}
 		this.m_Table.Reposition();
 	}

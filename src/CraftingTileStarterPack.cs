@@ -27,7 +27,7 @@ public class CraftingTileStarterPack : MonoBehaviour
 
 	public void Init(StoreItem lItem)
 	{
-		this.m_NameLabel.text = SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(lItem.GetStoreNameId(), new Parameter[0]);
+		this.m_NameLabel.text = SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(lItem.GetStoreNameId());
 		this.m_PriceLabel.SetFromItem(lItem);
 		Generic.DestroyChildren(this.m_Grid.transform);
 		for(int i = 0; i < lItem.Rewards.Length; i++)

@@ -34,28 +34,28 @@ public class HTR2GlobalConfig : FuzzNetStaticData<HTR2GlobalConfig>
 		{
 			return null;
 		}
-		object[] array = SafeDeserialisation.SafelyToArray<object>(SafeDeserialisation.GetValueOrDefault<List<object>>(this.Dictionary, "ScoreProgressLevels"));
-		if (array != null)
+		object[] entries = SafeDeserialisation.SafelyToArray<object>(SafeDeserialisation.GetValueOrDefault<List<object>>(this.Dictionary, "ScoreProgressLevels"));
+		if (entries != null)
 		{
 			List<HTR2GlobalConfig.ScoreProgressLevel> list = new List<HTR2GlobalConfig.ScoreProgressLevel>();
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < entries.Length; i++)
 			{
 				HTR2GlobalConfig.ScoreProgressLevel scoreProgressLevel = new HTR2GlobalConfig.ScoreProgressLevel();
-				Dictionary<string, object> dictionary = (Dictionary<string, object>)array[i];
+				Dictionary<string, object> dictionary = (Dictionary<string, object>)entries[i];
 				// The value is read as a long and then narrowed, so a value beyond the int range
 				// makes Convert.ToInt32 throw.
 				scoreProgressLevel.targetPoints = Convert.ToInt32(SafeDeserialisation.GetValueOrDefault<long>(dictionary, "targetPoints"));
-				string valueOrDefault = SafeDeserialisation.GetValueOrDefault<string>(dictionary, "mysteryBoxType");
+				string boxTypeName = SafeDeserialisation.GetValueOrDefault<string>(dictionary, "mysteryBoxType");
 				try
 				{
 					// Enum.Parse throws on a null, empty or unknown name. The catch turns that
 					// into Tier0 with a logged error, so the level is kept rather than dropped.
-					scoreProgressLevel.mysteryBoxType = (MysteryBox.EMysteryBoxType)Enum.Parse(typeof(MysteryBox.EMysteryBoxType), valueOrDefault);
+					scoreProgressLevel.mysteryBoxType = (MysteryBox.EMysteryBoxType)Enum.Parse(typeof(MysteryBox.EMysteryBoxType), boxTypeName);
 				}
 				catch (Exception ex)
 				{
 					scoreProgressLevel.mysteryBoxType = MysteryBox.EMysteryBoxType.Tier0;
-					Debug.LogError(string.Format("Could not parse mysteryBoxType: {0} with exception: {1} defaulting to: {2}", valueOrDefault, ex.Message, scoreProgressLevel.mysteryBoxType.ToString()));
+					Debug.LogError(string.Format("Could not parse mysteryBoxType: {0} with exception: {1} defaulting to: {2}", boxTypeName, ex.Message, scoreProgressLevel.mysteryBoxType.ToString()));
 				}
 				list.Add(scoreProgressLevel);
 			}
@@ -87,16 +87,16 @@ public class HTR2GlobalConfig : FuzzNetStaticData<HTR2GlobalConfig>
 		List<FacebookReward.FacebookSigninRewards> list = null;
 		if (this.Dictionary != null && this.Dictionary.ContainsKey("FacebookRewards"))
 		{
-			List<object> list2 = (List<object>)this.Dictionary["FacebookRewards"];
+			List<object> entries = (List<object>)this.Dictionary["FacebookRewards"];
 			list = new List<FacebookReward.FacebookSigninRewards>();
 			FacebookReward.FacebookSigninRewards facebookSigninRewards = null;
-			for (int i = 0; i < list2.Count; i++)
+			for (int i = 0; i < entries.Count; i++)
 			{
 				facebookSigninRewards = new FacebookReward.FacebookSigninRewards();
-				facebookSigninRewards.quantity = Convert.ToInt32(((Dictionary<string, object>)list2[i])["quantity"]);
+				facebookSigninRewards.quantity = Convert.ToInt32(((Dictionary<string, object>)entries[i])["quantity"]);
 				// Parsed with ignoreCase true, so the config text may differ in letter case from
 				// the enum member.
-				facebookSigninRewards.rewardType = (FacebookReward.ERewardType)Enum.Parse(typeof(FacebookReward.ERewardType), (string)((Dictionary<string, object>)list2[i])["rewardType"], true);
+				facebookSigninRewards.rewardType = (FacebookReward.ERewardType)Enum.Parse(typeof(FacebookReward.ERewardType), (string)((Dictionary<string, object>)entries[i])["rewardType"], true);
 				list.Add(facebookSigninRewards);
 			}
 			return list.ToArray();
@@ -118,18 +118,18 @@ public class HTR2GlobalConfig : FuzzNetStaticData<HTR2GlobalConfig>
 			string[] names = Enum.GetNames(typeof(MysteryBox.EMysteryBoxType));
 			for (int i = 0; i < names.Length; i++)
 			{
-				object obj2;
-				List<object> list2;
-				if (this.Dictionary.TryGetValue("MysteryBox_" + names[i], out obj2) && (list2 = (obj2 as List<object>)) != null)
+				object value;
+				List<object> entries;
+				if (this.Dictionary.TryGetValue("MysteryBox_" + names[i], out value) && (entries = (value as List<object>)) != null)
 				{
 					MysteryBox.BoxData boxData = new MysteryBox.BoxData();
 					// The type comes from the name's position i in the GetNames result, not from
 					// parsing the name.
 					boxData.type = (MysteryBox.EMysteryBoxType)i;
 					boxData.prizes = new List<MysteryBox.PrizeData>();
-					for (int j = 0; j < list2.Count; j++)
+					for (int j = 0; j < entries.Count; j++)
 					{
-						Dictionary<string, object> dictionary = (Dictionary<string, object>)list2[j];
+						Dictionary<string, object> dictionary = (Dictionary<string, object>)entries[j];
 						MysteryBox.PrizeData item = new MysteryBox.PrizeData
 						{
 							localisedName = (string)dictionary["id"],
@@ -195,10 +195,10 @@ public class HTR2GlobalConfig : FuzzNetStaticData<HTR2GlobalConfig>
 		List<string> list = new List<string>();
 		if (this.Dictionary != null && this.Dictionary.ContainsKey("DailyRewards"))
 		{
-			List<object> list2 = (List<object>)this.Dictionary["DailyRewards"];
-			for (int i = 0; i < list2.Count; i++)
+			List<object> entries = (List<object>)this.Dictionary["DailyRewards"];
+			for (int i = 0; i < entries.Count; i++)
 			{
-				list.Add((string)list2[i]);
+				list.Add((string)entries[i]);
 			}
 		}
 		return list.ToArray();
@@ -212,10 +212,10 @@ public class HTR2GlobalConfig : FuzzNetStaticData<HTR2GlobalConfig>
 		if (this.Dictionary != null && this.Dictionary.ContainsKey("ItemPromo"))
 		{
 			list = new List<int>();
-			List<object> list2 = (List<object>)this.Dictionary["ItemPromo"];
-			for (int i = 0; i < list2.Count; i++)
+			List<object> entries = (List<object>)this.Dictionary["ItemPromo"];
+			for (int i = 0; i < entries.Count; i++)
 			{
-				list.Add(Convert.ToInt32(list2[i]));
+				list.Add(Convert.ToInt32(entries[i]));
 			}
 		}
 		return list;

@@ -78,12 +78,12 @@ public class MainMenuScreen : UISingletonScreen<MainMenuScreen>, IMessageManager
 
 		public void Update()
 		{
-			bool flag = m_ShowFunc();
+			bool shouldShow = m_ShowFunc();
 			// The tile is toggled only when its state differs, so the grid repositions once per
 			// show or hide instead of every frame.
-			if (flag != m_Tile.activeSelf)
+			if (shouldShow != m_Tile.activeSelf)
 			{
-				m_Tile.SetActive(flag);
+				m_Tile.SetActive(shouldShow);
 				m_ParentGrid.repositionNow = true;
 			}
 			// activeInHierarchy also needs every ancestor active, so the text is not rebuilt while
@@ -117,11 +117,11 @@ public class MainMenuScreen : UISingletonScreen<MainMenuScreen>, IMessageManager
 			{
 				this.m_ParentGrid = transform.GetComponent<UIGrid>();
 			}
-			UIButton componentInChildren = this.m_Root.GetComponentInChildren<UIButton>(true);
+			UIButton button = this.m_Root.GetComponentInChildren<UIButton>(true);
 			// Clearing before adding leaves exactly this one click handler, which opens the popup,
 			// even if Initialise runs again.
-			componentInChildren.onClick.Clear();
-			componentInChildren.onClick.Add(new EventDelegate(m_Popup.ShowMenu));
+			button.onClick.Clear();
+			button.onClick.Add(new EventDelegate(m_Popup.ShowMenu));
 			if (this.m_ParentGrid == null)
 			{
 				Debug.LogError("Expected UIGrid in parent of notification tile");
@@ -317,7 +317,7 @@ public class MainMenuScreen : UISingletonScreen<MainMenuScreen>, IMessageManager
 	public override void Start()
 	{
 		base.Start();
-		this.m_ScoreTitleTextMesh.text = SingletonMonoBehaviour<global::LocalisationManager>.Instance.GetLocalisation(LocalisationEnum.HiScore.ToString());
+		this.m_ScoreTitleTextMesh.text = SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(LocalisationEnum.HiScore.ToString());
 		SingletonMonoBehaviour<User>.Instance.OnCloudDataDownloaded += OnCloudDataDownloaded;
 		m_HardDiscountCountdown = new CountdownTileController(m_HardDiscountPopupTile, m_HardDiscountPopup.ShouldShowNotification, m_HardDiscountPopup.GetTimeRemaining);
 		m_ReviveDiscountCountdown = new CountdownTileController(m_ReviveDiscountPopupTile, m_ReviveDiscountPopup.ShouldShowNotification, m_ReviveDiscountPopup.GetTimeRemaining);
@@ -393,10 +393,10 @@ public class MainMenuScreen : UISingletonScreen<MainMenuScreen>, IMessageManager
 		// HideMenu removes it.
 		SingletonMonoBehaviour<BulletinManager>.Instance.OnBulletinsLoaded -= Instance_OnBulletinsLoaded;
 		SingletonMonoBehaviour<BulletinManager>.Instance.OnBulletinsLoaded += Instance_OnBulletinsLoaded;
-		bool flag = false;
+		bool tutorialComplete = false;
 		// The main content is active only when GetSetting returns true for TutorialComplete; while
 		// it is hidden, Update may show the Facebook login instead.
-		m_MainContent.SetActive(SingletonMonoBehaviour<User>.Instance.GetSetting("TutorialComplete", out flag));
+		m_MainContent.SetActive(SingletonMonoBehaviour<User>.Instance.GetSetting("TutorialComplete", out tutorialComplete));
 		SingletonMonoBehaviour<LetterPickupManager>.Instance.ResetPerRunValues();
 		base.ShowMenu();
 		ShowScore();
@@ -571,18 +571,18 @@ public class MainMenuScreen : UISingletonScreen<MainMenuScreen>, IMessageManager
 	public static void AddAccessoryBadge(StoreItem item, string buttonName = "Collect")
 	{
 		Character instance = UISingletonScreen<Character>.Instance;
-		int num = item.Name.IndexOf('_');
-		string text = item.Name.Substring(0, num);
-		if (text.Contains("Character"))
+		int underscoreIndex = item.Name.IndexOf('_');
+		string characterName = item.Name.Substring(0, underscoreIndex);
+		if (characterName.Contains("Character"))
 		{
-			text = text.Substring(0, text.Length - "Character".Length);
+			characterName = characterName.Substring(0, characterName.Length - "Character".Length);
 		}
 		else
 		{
-			text = null;
+			characterName = null;
 		}
-		string accessoryName = new string(text?.ToCharArray());
-		int itemIndex = Array.IndexOf(SingletonMonoBehaviour<CharacterManager>.Instance.CharacterNames, text);
+		string accessoryName = new string(characterName?.ToCharArray());
+		int itemIndex = Array.IndexOf(SingletonMonoBehaviour<CharacterManager>.Instance.CharacterNames, characterName);
 		StoreItem storeItem = StoreManager.Instance.GetStoreItem($"Character{itemIndex:00}", StoreManager.Instance.GetStoreFront("Character"));
 	}
 
@@ -608,7 +608,7 @@ public class MainMenuScreen : UISingletonScreen<MainMenuScreen>, IMessageManager
 	{
 		if (lResult != AdvertDisplayResult.Success)
 		{
-			UISingletonScreen<Message>.Instance.DisplaySimpleMessage(SingletonMonoBehaviour<global::LocalisationManager>.Instance.GetLocalisation("Error_Title"), SingletonMonoBehaviour<global::LocalisationManager>.Instance.GetLocalisation("NoAd"));
+			UISingletonScreen<Message>.Instance.DisplaySimpleMessage(SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation("Error_Title"), SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation("NoAd"));
 		}
 		else
 		{
@@ -724,10 +724,10 @@ public class MainMenuScreen : UISingletonScreen<MainMenuScreen>, IMessageManager
 	{
 		UISingletonScreen<PurchaseTutorial>.Instance.SetupTutorialUI();
 		UISingletonScreen<PurchaseTutorial>.Instance.blackoutPrefab.SetActive(value: false);
-		UIEventTrigger componentInChildren = UISingletonScreen<PurchaseTutorial>.Instance.clone.GetComponentInChildren<UIEventTrigger>();
-		UIButton componentInChildren2 = UISingletonScreen<PurchaseTutorial>.Instance.clone.GetComponentInChildren<UIButton>();
-		componentInChildren.onDoubleClick.Add(new EventDelegate(UISingletonScreen<PurchaseTutorial>.Instance, "NextStep"));
-		componentInChildren2.onClick.Clear();
+		UIEventTrigger eventTrigger = UISingletonScreen<PurchaseTutorial>.Instance.clone.GetComponentInChildren<UIEventTrigger>();
+		UIButton button = UISingletonScreen<PurchaseTutorial>.Instance.clone.GetComponentInChildren<UIButton>();
+		eventTrigger.onDoubleClick.Add(new EventDelegate(UISingletonScreen<PurchaseTutorial>.Instance, "NextStep"));
+		button.onClick.Clear();
 	}
 
 	/// <summary>

@@ -25,7 +25,7 @@ public class MiniShopPopup : ShopBaseSingleton<MiniShopPopup>
 		// tab.
 		if (StoreManager.Instance.StoreFrontList == null)
 		{
-			UISingletonScreen<Message>.Instance.DisplaySimpleMessage(SingletonMonoBehaviour<global::LocalisationManager>.Instance.GetLocalisation(LocalisationEnum.Error_Title.ToString()), SingletonMonoBehaviour<global::LocalisationManager>.Instance.GetLocalisation(LocalisationEnum.Error_NoStoreData.ToString()));
+			UISingletonScreen<Message>.Instance.DisplaySimpleMessage(SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(LocalisationEnum.Error_Title.ToString()), SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(LocalisationEnum.Error_NoStoreData.ToString()));
 		}
 		else
 		{

@@ -47,11 +47,11 @@ public class USNGUIFadeScreenEvent : USEventBase
 		{
 			this.Setup();
 			this.currentCurveSampleTime = deltaTime;
-			float num = this.fadeCurve.Evaluate(this.currentCurveSampleTime);
+			float alpha = this.fadeCurve.Evaluate(this.currentCurveSampleTime);
 			// The sample is clamped to 0..1 because edited curve keys can lie outside the valid
 			// alpha range.
-			num = Mathf.Min(Mathf.Max(0f, num), 1f);
-			this.m_FadePanel.alpha = num;
+			alpha = Mathf.Min(Mathf.Max(0f, alpha), 1f);
+			this.m_FadePanel.alpha = alpha;
 		}
 	}
 
