@@ -91,21 +91,21 @@ public class CharacterHandler : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		OutfitItem component = base.GetComponent<OutfitItem>();
-		if (component != null)
+		OutfitItem outfitItem = base.GetComponent<OutfitItem>();
+		if (outfitItem != null)
 		{
 			// Each name in OutfitItem.bones is matched to the first transform of that name under
 			// m_RootBoneTransform. Names with no match leave a null slot. The array keeps the
 			// bones order because CreateCharacter assigns it directly as the skinned mesh's bones.
-			Transform[] componentsInChildren = this.m_RootBoneTransform.GetComponentsInChildren<Transform>();
-			this.m_BoneList = new Transform[component.bones.Length];
+			Transform[] childTransforms = this.m_RootBoneTransform.GetComponentsInChildren<Transform>();
+			this.m_BoneList = new Transform[outfitItem.bones.Length];
 			for (int i = 0; i < this.m_BoneList.Length; i++)
 			{
-				for (int j = 0; j < componentsInChildren.Length; j++)
+				for (int j = 0; j < childTransforms.Length; j++)
 				{
-					if (componentsInChildren[j].name == component.bones[i])
+					if (childTransforms[j].name == outfitItem.bones[i])
 					{
-						this.m_BoneList[i] = componentsInChildren[j];
+						this.m_BoneList[i] = childTransforms[j];
 						break;
 					}
 				}

@@ -97,11 +97,11 @@ public class CraftingTileRegular : MonoBehaviour
 
 	private void _AddRandomDisplay(Rarity lRarity, int lCount)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_LabelTemplate);
-		Generic.ObjectAttach(gameObject.transform, this.m_Table.transform);
-		UILabel componentInChildren = gameObject.GetComponentInChildren<UILabel>();
-		componentInChildren.text = HugoCraftingManager.Instance.GetIngredientsRarityString(lCount, lRarity.ToString(), false);
+		GameObject lLabelObject = UnityEngine.Object.Instantiate<GameObject>(this.m_LabelTemplate);
+		Generic.ObjectAttach(lLabelObject.transform, this.m_Table.transform);
+		UILabel lLabel = lLabelObject.GetComponentInChildren<UILabel>();
+		lLabel.text = HugoCraftingManager.Instance.GetIngredientsRarityString(lCount, lRarity.ToString(), false);
 		// The copy is activated explicitly, so the template itself can stay inactive in the scene.
-		gameObject.SetActive(true);
+		lLabelObject.SetActive(true);
 	}
 }

@@ -691,13 +691,13 @@ public class MainMenuScreen : UISingletonScreen<MainMenuScreen>, IMessageManager
 
 	public void OpenShopMain()
 	{
-		ShopMain instance = ShopBaseSingleton<ShopMain>.Instance;
+		ShopMain shopMain = ShopBaseSingleton<ShopMain>.Instance;
 		ShopMain.OpenOptions options = new ShopMain.OpenOptions
 		{
 			openTab = ShopBase.ETabs.Sales,
 			isPopup = false
 		};
-		instance.ShowMenuWithOptions(options);
+		shopMain.ShowMenuWithOptions(options);
 	}
 
 	public void OpenDoublerPromoWindow()

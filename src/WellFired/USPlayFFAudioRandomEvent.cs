@@ -153,10 +153,10 @@ namespace WellFired
 			{
 				return;
 			}
-			AudioSource component = this.AffectedObject.GetComponent<AudioSource>();
-			if(component)
+			AudioSource audioSource = this.AffectedObject.GetComponent<AudioSource>();
+			if(audioSource)
 			{
-				component.Stop();
+				audioSource.Stop();
 			}
 		}
 	}
